@@ -1,0 +1,69 @@
+namespace SoundBox.Core
+{
+    /// <summary>
+    /// Each data file has two mirror URLs; callers pass both to WebLoad.XDocLoadWithUserAgent,
+    /// which uses whichever answers first.
+    /// </summary>
+    public static class StaticWebDataFiles
+    {
+        private const string AzureBlobHome = "https://storage.example/meeting-feeds/";
+        private const string Cv8Home = "http://downloads.example/app/";
+
+        /// <summary>
+        /// Only a file name; no mirror URL is built for it here.
+        /// </summary>
+        public static string MtgSongsFileName
+        {
+            get { return "mtg_songs_1.xml"; }
+        }
+
+        public static string OldSongSourcesUrl1
+        {
+            get { return Cv8Home + OlsSongSourcesFileName; }
+        }
+
+        public static string OldSongSourcesUrl2
+        {
+            get { return AzureBlobHome + OlsSongSourcesFileName; }
+        }
+
+        public static string LanguageCodesUrl1
+        {
+            get { return Cv8Home + LanguageCodesFileName; }
+        }
+
+        public static string LanguageCodesUrl2
+        {
+            get { return AzureBlobHome + LanguageCodesFileName; }
+        }
+
+        public static string VersionUrl1
+        {
+            get { return Cv8Home + VersionFileName; }
+        }
+
+        public static string VersionUrl2
+        {
+            get { return AzureBlobHome + VersionFileName; }
+        }
+
+        public static string CurationControlUrl1
+        {
+            get { return Cv8Home + CurationControlFileName; }
+        }
+
+        public static string CurationControlUrl2
+        {
+            get { return AzureBlobHome + CurationControlFileName; }
+        }
+
+        /// <summary>
+        /// These names are mutable static fields, so the URL properties reflect any change made at
+        /// runtime.
+        /// </summary>
+        public static string OlsSongSourcesFileName = "song_sources_5.xml";
+        public static string LanguageCodesFileName = "language_codes_1.xml";
+        public static string VersionFileName = "ver_1.xml";
+        public static string CurationControlFileName = "curation_control_1.xml";
+    }
+}

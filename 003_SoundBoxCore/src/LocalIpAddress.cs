@@ -41,7 +41,8 @@ namespace SoundBox.Core
             {
                 using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, 0))
                 {
-                    socket.Connect("10.0.2.4", 65530);
+                    // SOUNDBOX_IP_PROBE_ADDRESS points the probe at another address (this machine in tests).
+                    socket.Connect(Environment.GetEnvironmentVariable("SOUNDBOX_IP_PROBE_ADDRESS") ?? "10.0.2.4", 65530);
                     IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint;
                     if (endPoint != null)
                     {

@@ -1,3 +1,5 @@
+using System;
+
 namespace SoundBox.Core
 {
     /// <summary>
@@ -6,8 +8,16 @@ namespace SoundBox.Core
     /// </summary>
     public static class StaticWebDataFiles
     {
-        private const string AzureBlobHome = "https://storage.example/meeting-feeds/";
-        private const string Cv8Home = "http://downloads.example/app/";
+        // The environment variables point the mirrors at another host (a local server in tests).
+        private static string AzureBlobHome
+        {
+            get { return Environment.GetEnvironmentVariable("SOUNDBOX_AZURE_BLOB_HOME") ?? "https://storage.example/meeting-feeds/"; }
+        }
+
+        private static string Cv8Home
+        {
+            get { return Environment.GetEnvironmentVariable("SOUNDBOX_CV8_HOME") ?? "http://downloads.example/app/"; }
+        }
 
         /// <summary>
         /// Only a file name; no mirror URL is built for it here.

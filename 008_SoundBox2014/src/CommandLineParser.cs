@@ -7,7 +7,6 @@ namespace SoundBox2014
     using System.Linq;
     using System.Reflection;
     using System.Text;
-    using global::SoundBox.Core.Utils;
     using log4net;
 
     /// <summary>

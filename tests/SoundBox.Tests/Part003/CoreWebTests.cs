@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using SoundBox.Core;
+using Xunit;
+
+namespace SoundBox.Tests.Part003
+{
+    public class CoreWebTests
+    {
+        [Fact]
+        public void ExWebClient_DownloadsWithinItsTimeout_AndTimesOutPastIt()
+        {
+            using var server = new TestHttpServer();
+            server.MapText("/fast", "hello");
+            server.Map("/slow", ctx => Thread.Sleep(4000));
+
+            using var client = new ExWebClient { TimeoutMillisecs = 2000 };
+            Assert.Equal("hello", client.DownloadString(server.BaseUrl + "fast"));
+            var e = Assert.Throws<WebException>(() => client.DownloadString(server.BaseUrl + "slow"));
+            Assert.Equal(WebExceptionStatus.Timeout, e.Status);
+        }
+
+        [Fact]
+        public void ExWebClient_SendsTheMethodItIsGiven()
+        {
+            using var server = new TestHttpServer();
+            server.MapText("/file", "content");
+
+            using var client = new ExWebClient { Method = "HEAD" };
+            client.DownloadString(server.BaseUrl + "file");
+            Assert.Equal("HEAD", server.Requests.Single().HttpMethod);
+        }
+
+        [Fact]
+        public void ExWebClient_RetriesOnlyOnTimeout()
+        {
+            using var server = new TestHttpServer();
+            var calls = 0;
+            server.Map("/flaky", ctx =>
+            {
+                if (Interlocked.Increment(ref calls) == 1)
+                    Thread.Sleep(4000);
+                var body = System.Text.Encoding.UTF8.GetBytes("second");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+            });
+
+            using var client = new ExWebClient { TimeoutMillisecs = 2000 };
+            Assert.Equal("second", client.DownloadString(server.BaseUrl + "flaky", 3));
+            Assert.Equal(2, calls);
+
+            // A 404 is not a timeout: no retry.
+            Assert.Throws<WebException>(() => client.DownloadString(server.BaseUrl + "missing", 3));
+            Assert.Single(server.Requests, r => r.Url.AbsolutePath == "/missing");
+        }
+
+        [Fact]
+        public void XDocLoadWithUserAgent_TakesTheMirrorThatLoads_AndSendsTheUserAgent()
+        {
+            using var server = new TestHttpServer();
+            server.MapText("/good.xml", "<songs count=\"3\" />");
+
+            var doc = WebLoad.XDocLoadWithUserAgent(server.BaseUrl + "dead.xml", server.BaseUrl + "good.xml");
+
+            Assert.Equal("3", doc.Root.Attribute("count").Value);
+            Assert.All(server.Requests, r => Assert.Equal(WebLoad.GetUserAgentString(), r.UserAgent));
+        }
+
+        [Fact]
+        public void XDocLoadWithUserAgent_FailsWhenNoMirrorLoads()
+        {
+            using var server = new TestHttpServer();
+            var e = Assert.Throws<Exception>(() =>
+                WebLoad.XDocLoadWithUserAgent(server.BaseUrl + "a.xml", server.BaseUrl + "b.xml"));
+            Assert.Equal("Failed to access url: " + server.BaseUrl + "a.xml", e.Message);
+        }
+
+        [Fact]
+        public void StaticWebDataFiles_GivesTwoMirrorsOfEachDataFile()
+        {
+            var pairs = new[]
+            {
+                (StaticWebDataFiles.VersionUrl1, StaticWebDataFiles.VersionUrl2, "ver_1.xml"),
+                (StaticWebDataFiles.OldSongSourcesUrl1, StaticWebDataFiles.OldSongSourcesUrl2, "song_sources_5.xml"),
+                (StaticWebDataFiles.LanguageCodesUrl1, StaticWebDataFiles.LanguageCodesUrl2, "language_codes_1.xml"),
+                (StaticWebDataFiles.CurationControlUrl1, StaticWebDataFiles.CurationControlUrl2, "curation_control_1.xml"),
+            };
+            foreach (var (url1, url2, file) in pairs)
+            {
+                Assert.NotEqual(url1, url2);
+                Assert.True(Uri.IsWellFormedUriString(url1, UriKind.Absolute));
+                Assert.EndsWith("/" + file, url1);
+                Assert.EndsWith("/" + file, url2);
+            }
+        }
+
+        [Fact]
+        public void LocalIpAddress_GivesThisMachinesIPv4Address_ThroughTheSetting()
+        {
+            Environment.SetEnvironmentVariable("SOUNDBOX_IP_PROBE_ADDRESS", "127.0.0.1");
+            Assert.Equal("127.0.0.1", LocalIpAddress.GetLocalIp4Address());
+        }
+    }
+}

@@ -880,18 +880,6 @@ namespace SoundBox2014
             return brush;
         }
 
-        private Size MeasureLyricsString(string s, FontFamily family, FontStyle style, FontWeight weight, double fontSize)
-        {
-            var formattedText = new FormattedText(s,
-                                                  MediaCulture.CurrentMediaCulture,
-                                                  FlowDirection.LeftToRight,
-                                                  new Typeface(family, style, weight, FontStretches.Normal),
-                                                  fontSize,
-                                                  Brushes.Black);
-
-            return new Size(formattedText.Width, formattedText.Height);
-        }
-
         private int SetLyrics(IEnumerable<string> lyrics, LyricControlDataSong lyricControlData)
         {
             var lyricList = lyrics.ToArray();
@@ -1077,7 +1065,7 @@ namespace SoundBox2014
             // Measuring also resets LineHeight from the current FontSize, which keeps the two in
             // step after every font change.
             _lyricsBlock.LineHeight = _lyricsBlock.FontSize * LYRICS_LINE_HEIGHT_FACTOR;
-            return MeasureLyricsString(s, _lyricsBlock.FontFamily, _lyricsBlock.FontStyle, _lyricsBlock.FontWeight, _lyricsBlock.FontSize);
+            return SoundBox.Lyrics2017.Display.Utils.MeasureLyricsString(s, _lyricsBlock.FontFamily, _lyricsBlock.FontStyle, _lyricsBlock.FontWeight, _lyricsBlock.FontSize, MediaCulture.CurrentMediaCulture);
         }
 
         private Size MeasureLyricTitleString(string s)
@@ -1086,7 +1074,7 @@ namespace SoundBox2014
             // The title is measured bold at 1.2 times the lyric font size, matching how
             // SetLyricsInternal styles the label.
             var titleSize = _lyricsBlock.FontSize * LYRIC_TITLE_FONT_FACTOR;
-            return MeasureLyricsString(s, _lyricsBlock.FontFamily, _lyricsBlock.FontStyle, FontWeights.Bold, titleSize);
+            return SoundBox.Lyrics2017.Display.Utils.MeasureLyricsString(s, _lyricsBlock.FontFamily, _lyricsBlock.FontStyle, FontWeights.Bold, titleSize, MediaCulture.CurrentMediaCulture);
         }
 
         private double GetLyricsWidth(IEnumerable<string> lyrics, double mainFontSize, out double titleWidth)

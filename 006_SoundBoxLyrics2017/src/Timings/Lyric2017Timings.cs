@@ -27,7 +27,9 @@ namespace SoundBox.Lyrics2017.Timings
         {
             _jwLangCode = jwLangCode;
 
-            _apiUrl = "https://www.jw.org/apps/GETPUBMEDIALINKS?output=json" +
+            // SOUNDBOX_MEDIA_LINKS_API points the media-links API at another host (a local server in tests).
+            var apiHome = Environment.GetEnvironmentVariable("SOUNDBOX_MEDIA_LINKS_API") ?? "https://www.jw.org/apps/GETPUBMEDIALINKS";
+            _apiUrl = apiHome + "?output=json" +
                       "&pub=sjjm" +
                       "&fileformat=MP3" +
                       "&alllangs=0" +

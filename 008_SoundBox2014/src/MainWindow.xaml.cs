@@ -16,29 +16,16 @@ using SoundBox;
 using SoundBox.Core;
 using SoundBox.Lyrics2017;
 using SoundBox2014.AppOptions;
-using SoundBox2014.CommandLine;
 using SoundBox2014.FilePresentation;
 using SoundBox2014.FolderManagement;
-using SoundBox2014.Gappalytics;
-using SoundBox2014.Gappalytics.Uploading;
-using SoundBox2014.Gappalytics.Uploading.Models;
-using SoundBox2014.Interfaces;
 using SoundBox2014.LocalDataStore;
 using SoundBox.MediaJuice;
-using SoundBox.MediaJuice.WMP;
-using SoundBox2014.Music;
-using SoundBox2014.Playback;
 using SoundBox2014.player;
-using SoundBox2014.SoftwareImproving;
 using SoundBox2014.SongAndLyricInstallation.Models;
 using SoundBox2014.SongLyrics;
 using SoundBox2014.SongPlayback;
-using SoundBox2014.SongPlayback.FMOD;
-using SoundBox2014.ToastMessages;
 using SoundBox.TimingReport;
-using SoundBox2014.Notification.Culture;
 
-using Sound = SoundBox2014.Music.Sound;
 using System.Diagnostics.Eventing.Reader;
 
 namespace SoundBox2014

@@ -3,7 +3,6 @@ using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using System.Windows.Media;
 using SoundBox2014.Properties;
 using SoundBox2014.Local;
-using SoundBox2014.LyricsShow;
 
 namespace SoundBox2014.AppOptions
 {

@@ -1,4 +1,3 @@
-using SoundBox2014.LyricsShow;
 using SoundBox2014.Properties;
 using System;
 using System.ComponentModel;

@@ -48,6 +48,7 @@ namespace SoundBox2014.AppOptions
 			LyricsGeneral = new AppOptionsLyricsGeneral();
 			FolioLyrics = new AppOptionsFolioLyrics();
 			VideoLyrics = new AppOptionsVideoLyrics();
+			Dropbox = new AppOptionsDropbox();
 		}
 
 		#region Group Tabs
@@ -149,6 +150,13 @@ namespace SoundBox2014.AppOptions
 		[ExpandableObject]
 		public AppOptionsSlideShows SlideShows { get; set; }
 
+		[LocalizedCategory("OPTION_CATEGORY_MEDIA")]
+		[PropertyOrder(5)]
+		[LocalizedDisplayName("OPTION_MEDIA_DROPBOX")]
+		[LocalizedDescription("OPTION_MEDIA_DROPBOX_D")]
+		[ExpandableObject]
+		public AppOptionsDropbox Dropbox { get; set; }
+
 		[LocalizedCategory("OPTION_CATEGORY_MISC")]
 		[PropertyOrder(1)]
 		[LocalizedDisplayName("OPTION_MISC_CONGS")]
@@ -249,6 +257,7 @@ namespace SoundBox2014.AppOptions
 			LyricsGeneral.Load();
 			FolioLyrics.Load();
 			VideoLyrics.Load();
+			Dropbox.Load();
 			// Validation runs after every group has loaded, because it checks loaded values and
 			// can correct them.
 			Validate();
@@ -294,6 +303,7 @@ namespace SoundBox2014.AppOptions
 			LyricsGeneral.Save();
 			FolioLyrics.Save();
 			VideoLyrics.Save();
+			Dropbox.Save();
 
 			// Each group only writes into the settings object above; nothing reaches storage until
 			// this single Save.

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using SoundBox.LocalDatabase.Models;
 using SoundBox2014.AppOptions;
 using SoundBox2014.EventNotifications;
-using SoundBoxLcdClockControl;
 using log4net;
 using System.Reflection;
 using SoundBox.LocalDatabase;

@@ -16,4 +16,21 @@ namespace SoundBox2014.Countdown
         Medium,
         Large
     }
+
+    /// <summary>
+    /// Where the countdown sits on the screen, in the order CountdownPosSource lists them;
+    /// Centre is the default (0).
+    /// </summary>
+    public enum CountdownPosition
+    {
+        Centre,
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight
+    }
 }

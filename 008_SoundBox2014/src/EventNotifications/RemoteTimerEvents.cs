@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Net;
 using System.Net.Sockets;
-using NamedPipeWrapper;
 
 namespace SoundBox2014.EventNotifications
 {

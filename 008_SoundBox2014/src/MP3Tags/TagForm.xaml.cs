@@ -2,7 +2,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using NReco.VideoConverter;
 using System;
 
 namespace SoundBox2014.MP3Tags

@@ -8,9 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SoundBox2014.AppOptions;
 using SoundBox2014.FilePresentation;
-using SoundBoxRemoteTimerWindows;
-using GappTracker;
-using SoundBoxRemoteTimerWindows.Annotations;
 
 namespace SoundBox2014.POCO
 {

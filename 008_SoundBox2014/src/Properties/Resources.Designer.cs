@@ -643,6 +643,12 @@ namespace SoundBox2014.Properties
         /// <summary>Looks up a string like "Mark media items with a colour by type.".</summary>
         internal static string OPTION_MEDIA_COLOR_BARS_D => ResourceManager.GetString("OPTION_MEDIA_COLOR_BARS_D", resourceCulture);
 
+        /// <summary>Looks up a string like "Dropbox".</summary>
+        internal static string OPTION_MEDIA_DROPBOX => ResourceManager.GetString("OPTION_MEDIA_DROPBOX", resourceCulture);
+
+        /// <summary>Looks up a string like "Dropbox upload options.".</summary>
+        internal static string OPTION_MEDIA_DROPBOX_D => ResourceManager.GetString("OPTION_MEDIA_DROPBOX_D", resourceCulture);
+
         /// <summary>Looks up a string like "General".</summary>
         internal static string OPTION_MEDIA_GENERAL => ResourceManager.GetString("OPTION_MEDIA_GENERAL", resourceCulture);
 

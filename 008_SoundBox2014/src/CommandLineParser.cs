@@ -282,7 +282,7 @@ namespace SoundBox2014
                 }
                 if (_switchValues.Contains(item, StringComparer.OrdinalIgnoreCase))
                 {
-                    _switches.Add(item.ToLower());
+                    _switches.Add(item.ToLowerInvariant());
 
                     // save a param that may have been in progress
                     SaveParam(currentParamKey, sb);

@@ -71,7 +71,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid.Attributes
 
 		public void Add(object value, string displayName)
 		{
-			Add(new Item { DisplayName = displayName, Value = value });
+			base.Add(new Item { DisplayName = displayName, Value = value });
 		}
 	}
 }

@@ -17,6 +17,19 @@ namespace SoundBox2014.AppOptions
 			}
 			return col;
 		}
+
+		/// <summary>
+		/// One item per name, in the list's order.
+		/// </summary>
+		internal static ItemCollection ToItems(System.Collections.Generic.IEnumerable<string> names)
+		{
+			ItemCollection col = new ItemCollection();
+			foreach (var name in names)
+			{
+				col.Add(name);
+			}
+			return col;
+		}
 	}
 
 	/// <summary>
@@ -26,12 +39,7 @@ namespace SoundBox2014.AppOptions
 	{
 		public ItemCollection GetValues()
 		{
-			ItemCollection col = new ItemCollection();
-			foreach (var name in ApplicationOptions.Instance.Playback.AudioPlaybackDevices)
-			{
-				col.Add(name);
-			}
-			return col;
+			return VolumeSource.ToItems(ApplicationOptions.Instance.Playback.AudioPlaybackDevices);
 		}
 	}
 
@@ -42,12 +50,7 @@ namespace SoundBox2014.AppOptions
 	{
 		public ItemCollection GetValues()
 		{
-			ItemCollection col = new ItemCollection();
-			foreach (var name in ApplicationOptions.Instance.Recording.AudioRecordingDevices)
-			{
-				col.Add(name);
-			}
-			return col;
+			return VolumeSource.ToItems(ApplicationOptions.Instance.Recording.AudioRecordingDevices);
 		}
 	}
 
@@ -58,12 +61,7 @@ namespace SoundBox2014.AppOptions
 	{
 		public ItemCollection GetValues()
 		{
-			ItemCollection col = new ItemCollection();
-			foreach (var drive in ApplicationOptions.Instance.Recording.AudioCdDrives)
-			{
-				col.Add(drive);
-			}
-			return col;
+			return VolumeSource.ToItems(ApplicationOptions.Instance.Recording.AudioCdDrives);
 		}
 	}
 }

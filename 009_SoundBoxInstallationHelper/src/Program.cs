@@ -2,8 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Security.AccessControl;
 using System.Security.Principal;
+using SoundBox.MediaJuice.Utilities;
 
 namespace SoundBoxInstallationHelper
 {
@@ -58,27 +58,8 @@ namespace SoundBoxInstallationHelper
             if (Directory.Exists(songsFolder))
             {
                 Console.WriteLine("Allowing access to existing songs folder: " + songsFolder);
-                GrantAccessToFolder(songsFolder);
+                Utils.GrantAccessToFolder(songsFolder);
             }
-        }
-
-        private static void GrantAccessToFolder(string folder)
-        {
-            var folderSecurity = new DirectoryInfo(folder);
-
-            // Get the existing security
-            DirectorySecurity theseRules = folderSecurity.GetAccessControl();
-
-            // Give the built-in users group full control
-            theseRules.AddAccessRule(new FileSystemAccessRule(
-                new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
-                FileSystemRights.FullControl,
-                InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
-                PropagationFlags.None,
-                AccessControlType.Allow
-            ));
-
-            folderSecurity.SetAccessControl(theseRules);
         }
 
         private static void FirewallPort(bool open)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-namespace TalveRia.MediaJuice.Models
+namespace SoundBox.MediaJuice.Models
 {
     /// <summary>
     /// Container for meetings

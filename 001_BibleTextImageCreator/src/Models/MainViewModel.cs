@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
@@ -18,6 +19,7 @@ using BibleTextImageCreator.Settings;
 using BibleTextImageCreator.Utils;
 using SoundBox.BibleTexts.Images;
 using SoundBox.BibleTexts.Models;
+using log4net;
 
 namespace BibleTextImageCreator.Models
 {
@@ -27,6 +29,8 @@ namespace BibleTextImageCreator.Models
     /// </summary>
     class MainViewModel : INotifyPropertyChanged
     {
+        private static readonly ILog _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
         /// <summary>
         /// The Hebrew and Greek counts must add up to NUM_BIBLE_BOOKS; GetBookButton splits book
         /// numbers at NUM_BIBLE_BOOKS_HEBREW.
@@ -51,6 +55,8 @@ namespace BibleTextImageCreator.Models
         private string _statusText;
         private ImageSource _previewImageSource;
         private bool _busy;
+        private string _jwLanguageCode;
+        private Bible _bible;
 
         public ObservableCollection<ButtonModel> BookButtonsHebrew => _bookButtonsHebrew;
         public ObservableCollection<ButtonModel> BookButtonsGreek => _bookButtonsGreek;
@@ -72,7 +78,23 @@ namespace BibleTextImageCreator.Models
         public RelayCommand CopyToClipboardCommand { get; set; }
         public RelayCommand DisplayImageCommand { get; set; }
 
-        public string JwLanguageCode { get; set; }
+        /// <summary>
+        /// A new language drops the chosen book and fills the book buttons from that language's Bible.
+        /// </summary>
+        public string JwLanguageCode
+        {
+            get { return _jwLanguageCode; }
+            set
+            {
+                if (value != _jwLanguageCode)
+                {
+                    _jwLanguageCode = value;
+                    BookNumber = 0;
+                    ClearBookButtons();
+                    FillBookButtons();
+                }
+            }
+        }
 
         public MainViewModel()
         {
@@ -367,6 +389,7 @@ namespace BibleTextImageCreator.Models
                     _bookNumber = value;
                     OnPropertyChanged();
                     ChapterNumber = 0;
+                    FillChapterButtons();
                     OnPropertyChanged("ScriptureText");
                 }
             }
@@ -406,6 +429,7 @@ namespace BibleTextImageCreator.Models
                     _chapterNumber = value;
                     OnPropertyChanged();
                     SelectedVerses.Clear();
+                    FillVerseButtons();
                     OnPropertyChanged("ScriptureText");
                 }
             }
@@ -719,6 +743,42 @@ namespace BibleTextImageCreator.Models
         {
             _bookButtonsHebrew.Clear();
             _bookButtonsGreek.Clear();
+        }
+
+        private void FillBookButtons()
+        {
+            try
+            {
+                _bible = BibleEpubStore.Shared.GetBible(JwLanguageCode);
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex);
+                _bible = null;
+                StatusText = "Bible text not available: " + ex.Message;
+                return;
+            }
+            foreach (var book in _bible.Books)
+            {
+                var buttons = book.Number <= NUM_BIBLE_BOOKS_HEBREW ? _bookButtonsHebrew : _bookButtonsGreek;
+                buttons.Add(new ButtonModel(book.Name, book.Number, BibleBookCommand));
+            }
+        }
+
+        private BibleBook ChosenBook => _bible?.Books.FirstOrDefault(b => b.Number == BookNumber);
+
+        private void FillChapterButtons()
+        {
+            _chapterButtons.Clear();
+            for (int chapter = 1; chapter <= (ChosenBook?.ChapterCount ?? 0); chapter++)
+                _chapterButtons.Add(new ButtonModel(chapter.ToString(), chapter, ChapterCommand));
+        }
+
+        private void FillVerseButtons()
+        {
+            _verseButtons.Clear();
+            for (int verse = 1; verse <= (ChosenBook?.GetVerseCount(ChapterNumber) ?? 0); verse++)
+                _verseButtons.Add(new VerseButtonModel(verse.ToString(), verse, VerseCommand));
         }
 
         public void Closing()

@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Input;
+
+namespace BibleTextImageCreator.Commands
+{
+    /// <summary>
+    /// An ICommand over two delegates. CanExecute reads view-model state that raises no command
+    /// event, so CanExecuteChanged follows CommandManager.RequerySuggested as WPF's own commands do.
+    /// </summary>
+    class RelayCommand : ICommand
+    {
+        private readonly Action<object> _execute;
+        private readonly Func<object, bool> _canExecute;
+
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute(parameter);
+        }
+    }
+}

@@ -166,7 +166,8 @@ namespace SoundBox.BibleTexts.Models
                         _text.Append('\n');
                     _paragraphPending = false;
                 }
-                _text.Append(text);
+                // Line ends in the source are spaces; '\n' marks paragraphs only.
+                _text.Append(_spaces.Replace(text, " "));
             }
 
             public void Finish()

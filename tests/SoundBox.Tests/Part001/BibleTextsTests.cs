@@ -8,11 +8,30 @@ using Xunit;
 
 namespace SoundBox.Tests.Part001
 {
+    /// <summary>
+    /// The Bible EPUB comes through the media-links API, answered by the local content server from a
+    /// temp folder; SOUNDBOX_MEDIA_LINKS_API is process-wide, hence the collection.
+    /// </summary>
+    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
     public class BibleTextsTests : IDisposable
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("sb001").FullName;
+        private readonly string _served = Directory.CreateTempSubdirectory("sb001").FullName;
+        private readonly string _kept = Directory.CreateTempSubdirectory("sb001").FullName;
+        private readonly LocalContentServer.LocalContentServer _server;
 
-        public void Dispose() => Directory.Delete(_folder, true);
+        public BibleTextsTests()
+        {
+            _server = new LocalContentServer.LocalContentServer(_served).Start();
+            Environment.SetEnvironmentVariable("SOUNDBOX_MEDIA_LINKS_API", _server.MediaLinksApiUrl);
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            Environment.SetEnvironmentVariable("SOUNDBOX_MEDIA_LINKS_API", null);
+            Directory.Delete(_served, true);
+            Directory.Delete(_kept, true);
+        }
 
         private static string V(int chapter, int verse) => $"<span id=\"chapter{chapter}_verse{verse}\">{verse}</span>";
 
@@ -24,26 +43,15 @@ namespace SoundBox.Tests.Part001
             ["exo1.xhtml"] = TestEpub.Xhtml("Exodus 1", $"<p>{V(1, 1)} Names.</p>"),
         });
 
-        private static TestHttpServer ServeMediaLinks(string reply)
-        {
-            var server = new TestHttpServer();
-            server.MapText("/apps/GETPUBMEDIALINKS", reply.Replace("BASE/", server.BaseUrl.Replace("/", "\\/")), "application/json");
-            Environment.SetEnvironmentVariable("SOUNDBOX_MEDIA_LINKS_API", server.BaseUrl + "apps/GETPUBMEDIALINKS");
-            return server;
-        }
-
         [Fact]
         public void GetBible_FetchesTheLanguagesEpub_KeepsIt_AndReadsBooksChaptersAndVerses()
         {
-            using (var server = ServeMediaLinks("{\"files\":{\"E\":{\"EPUB\":[{\"file\":{\"url\":\"BASE/f/nwt_E.epub\"}}]}}}"))
-            {
-                server.MapBytes("/f/nwt_E.epub", SmallBible());
-                new BibleEpubStore(_folder).GetBible("E");
-                Assert.Contains(server.Requests, r => r.QueryString["pub"] == "nwt" && r.QueryString["langwritten"] == "E");
-            }
+            File.WriteAllBytes(Path.Combine(_served, "nwt_E.epub"), SmallBible());
+            new BibleEpubStore(_kept).GetBible("E");
+            File.Delete(Path.Combine(_served, "nwt_E.epub"));
 
-            // The server is gone: the kept file serves a new store.
-            var bible = new BibleEpubStore(_folder).GetBible("E");
+            // No longer served: the kept file serves a new store.
+            var bible = new BibleEpubStore(_kept).GetBible("E");
             Assert.Equal(new[] { "Genesis", "Exodus" }, bible.Books.Select(b => b.Name));
             Assert.Equal(new[] { 2, 1 }, bible.Books.Select(b => b.ChapterCount));
             Assert.Equal(3, bible.Books[0].GetVerseCount(1));
@@ -60,9 +68,9 @@ namespace SoundBox.Tests.Part001
         [Fact]
         public void GetBible_LanguageWithoutEpub_Throws_AndKeepsNoFile()
         {
-            using (ServeMediaLinks("{\"files\":{}}"))
-                Assert.Throws<InvalidOperationException>(() => new BibleEpubStore(_folder).GetBible("XX"));
-            Assert.Empty(Directory.GetFiles(_folder));
+            File.WriteAllBytes(Path.Combine(_served, "nwt_E.epub"), SmallBible());
+            Assert.Throws<InvalidOperationException>(() => new BibleEpubStore(_kept).GetBible("F"));
+            Assert.Empty(Directory.GetFiles(_kept));
         }
 
         [Fact]

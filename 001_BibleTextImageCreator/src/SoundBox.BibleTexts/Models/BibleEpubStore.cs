@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Reflection;
 using log4net;
@@ -65,7 +66,11 @@ namespace SoundBox.BibleTexts.Models
         {
             using (var client = new HttpClient())
             {
-                var response = client.GetStringAsync(GetApiUrl(jwLanguageCode)).GetAwaiter().GetResult();
+                // The API answers 404 when it holds no such file.
+                var reply = client.GetAsync(GetApiUrl(jwLanguageCode)).GetAwaiter().GetResult();
+                var response = reply.StatusCode == HttpStatusCode.NotFound
+                    ? string.Empty
+                    : reply.EnsureSuccessStatusCode().Content.ReadAsStringAsync().GetAwaiter().GetResult();
 
                 // Like the song book lookups, the reply is searched as text for the file name and
                 // the URL taken from the "http" before it.

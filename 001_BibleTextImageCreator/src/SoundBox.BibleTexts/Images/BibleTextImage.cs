@@ -97,7 +97,7 @@ namespace SoundBox.BibleTexts.Images
             if (AllowAutoFit)
             {
                 // Shrinks in steps of 5 % down to half size; if it never fits, full size runs on.
-                for (var size = fontSize; size >= MainFont.FontSize / 2; size *= 0.95)
+                for (var size = fontSize; size > 0 && size >= MainFont.FontSize / 2; size *= 0.95)
                 {
                     if (Fits(pieces, size, bodySize))
                     {

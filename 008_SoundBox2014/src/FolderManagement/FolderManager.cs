@@ -317,7 +317,7 @@ namespace SoundBox2014.FolderManagement
                     // Matches folders whose name parses as a date inside the week starting at
                     // prevMonday and on the same side of the weekend as the target date, so
                     // weekday and weekend media stay apart.
-                    if (DateTime.TryParse(fullWeekFolder.Substring(fullWeekFolder.LastIndexOf("\\", StringComparison.Ordinal) + 1), CultureInfo.InvariantCulture, DateTimeStyles.None, out folderDate) &&
+                    if (DateTime.TryParse(Path.GetFileName(fullWeekFolder), CultureInfo.InvariantCulture, DateTimeStyles.None, out folderDate) &&
                         folderDate.Date >= prevMonday.Date &&
                         folderDate.Date < prevMonday.AddDays(7).Date &&
                         IsWeekend(folderDate.Date) == bWeekend)

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Windows.Media;
-using SoundBoxMediaServiceManager;
+using SoundBox2014;
 using log4net;
 
 namespace SoundBoxMediaService
@@ -34,7 +34,7 @@ namespace SoundBoxMediaService
 
 		void SetLocale()
 		{
-			var lang = SoundBoxMediaServiceManager.CommandLineParser.Instance.GetLang();
+			var lang = CommandLineParser.Instance.GetLang();
 			if (lang == null)
 			{
 				var args = Environment.GetCommandLineArgs();

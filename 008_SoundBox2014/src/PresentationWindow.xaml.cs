@@ -17,7 +17,7 @@ using SoundBox2014.SongLyrics;
 using System.Threading.Tasks;
 using SoundBox.Lyrics2017;
 using SoundBox.Lyrics2017.Display;
-using Animations = SoundBox2014.Countdown.Animations;
+using Animations = SoundBox2014.Animations;
 
 namespace SoundBox2014
 {

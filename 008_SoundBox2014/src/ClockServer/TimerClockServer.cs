@@ -3,12 +3,10 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
-using SoundBox.LocalDatabase.Models;
 using SoundBox2014.AppOptions;
 using SoundBox2014.EventNotifications;
 using log4net;
 using System.Reflection;
-using SoundBox.LocalDatabase;
 
 namespace SoundBox2014.ClockServer
 {

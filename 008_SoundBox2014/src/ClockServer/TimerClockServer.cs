@@ -710,7 +710,7 @@ namespace SoundBox2014.ClockServer
 							default:
 								throw new ClockServerException(ClockServerErrorCode.BadPrefix);
 						}
-						var key = request.Url.Segments[5].Trim();
+						var key = request.Url.Segments[5].TrimEnd('/');
 						if (string.IsNullOrEmpty(key))
 						{
 							throw new ClockServerException(ClockServerErrorCode.BadMediaThumbnailKey);
@@ -875,7 +875,7 @@ namespace SoundBox2014.ClockServer
 		private void HandleToggleSongRequest(int apiVer, HttpListenerRequest request, HttpListenerResponse response)
 		{
 			int songIndex;
-			if (!int.TryParse(request.Url.Segments[4], out songIndex))
+			if (!int.TryParse(request.Url.Segments[4].TrimEnd('/'), out songIndex))
 			{
 				throw new ClockServerException(ClockServerErrorCode.CouldNotIdentifySong);
 			}
@@ -934,7 +934,7 @@ namespace SoundBox2014.ClockServer
 			}
 
 			int number;
-			if (!(int.TryParse(request.Url.Segments[5], out number) && (number >= 0)))
+			if (!(int.TryParse(request.Url.Segments[5].TrimEnd('/'), out number) && (number >= 0)))
 			{
 				throw new ClockServerException(ClockServerErrorCode.CouldNotIdentifySongNumber);
 			}
@@ -983,7 +983,7 @@ namespace SoundBox2014.ClockServer
 				case 5:
 					//Find requested song
 					int songIndex;
-					if (!int.TryParse(request.Url.Segments[4], out songIndex))
+					if (!int.TryParse(request.Url.Segments[4].TrimEnd('/'), out songIndex))
 					{
 						throw new ClockServerException(ClockServerErrorCode.CouldNotIdentifySong);
 					}
@@ -1036,7 +1036,7 @@ namespace SoundBox2014.ClockServer
 			}
 
 			int timerIndex;
-			if (!int.TryParse(request.Url.Segments[4], out timerIndex))
+			if (!int.TryParse(request.Url.Segments[4].TrimEnd('/'), out timerIndex))
 			{
 				throw new ClockServerException(ClockServerErrorCode.CouldNotIdentifyTimer);
 			}
@@ -1068,7 +1068,7 @@ namespace SoundBox2014.ClockServer
 				case 5:
 					//Find requested timer
 					int timerIndex;
-					if (!int.TryParse(request.Url.Segments[4], out timerIndex))
+					if (!int.TryParse(request.Url.Segments[4].TrimEnd('/'), out timerIndex))
 					{
 						throw new ClockServerException(ClockServerErrorCode.CouldNotIdentifyTimer);
 					}

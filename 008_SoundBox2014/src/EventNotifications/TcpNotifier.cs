@@ -206,7 +206,7 @@ namespace SoundBox2014.EventNotifications
 
         public void NotifySubscriptionStart(IPEndPoint ep)
         {
-            var notification = CreateJson("StartSubscription", ep.Address.ToString());
+            var notification = CreateJson("StartSubscription", LocalIpAddress.GetLocalIp4Address());
             AddEventToDispatchQueue(ep, notification);
         }
 

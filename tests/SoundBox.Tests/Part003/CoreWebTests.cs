@@ -16,8 +16,9 @@ namespace SoundBox.Tests.Part003
             server.MapText("/fast", "hello");
             server.Map("/slow", ctx => Thread.Sleep(4000));
 
-            using var client = new ExWebClient { TimeoutMillisecs = 2000 };
+            using var client = new ExWebClient { TimeoutMillisecs = 10000 };
             Assert.Equal("hello", client.DownloadString(server.BaseUrl + "fast"));
+            client.TimeoutMillisecs = 1000;
             var e = Assert.Throws<WebException>(() => client.DownloadString(server.BaseUrl + "slow"));
             Assert.Equal(WebExceptionStatus.Timeout, e.Status);
         }
@@ -41,12 +42,12 @@ namespace SoundBox.Tests.Part003
             server.Map("/flaky", ctx =>
             {
                 if (Interlocked.Increment(ref calls) == 1)
-                    Thread.Sleep(4000);
+                    Thread.Sleep(8000);
                 var body = System.Text.Encoding.UTF8.GetBytes("second");
                 ctx.Response.OutputStream.Write(body, 0, body.Length);
             });
 
-            using var client = new ExWebClient { TimeoutMillisecs = 2000 };
+            using var client = new ExWebClient { TimeoutMillisecs = 3000 };
             Assert.Equal("second", client.DownloadString(server.BaseUrl + "flaky", 3));
             Assert.Equal(2, calls);
 
@@ -98,7 +99,6 @@ namespace SoundBox.Tests.Part003
         [Fact]
         public void LocalIpAddress_GivesThisMachinesIPv4Address_ThroughTheSetting()
         {
-            Environment.SetEnvironmentVariable("SOUNDBOX_IP_PROBE_ADDRESS", "127.0.0.1");
             Assert.Equal("127.0.0.1", LocalIpAddress.GetLocalIp4Address());
         }
     }

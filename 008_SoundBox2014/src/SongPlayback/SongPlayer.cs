@@ -93,7 +93,7 @@ namespace SoundBox2014.SongPlayback
 
         private TimeSpan GetVideoSongDuration()
         {
-            return _mediaPageController.GetVideoDuration();
+            return _mediaPageController.GetVideoDuration() is { HasTimeSpan: true } d ? d.TimeSpan : TimeSpan.Zero;
         }
 
         public void Play(MediaPageController mediaPageController, string file)

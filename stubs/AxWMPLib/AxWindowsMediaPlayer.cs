@@ -73,6 +73,7 @@ namespace AxWMPLib
 
                 currentMedia = new IWMPMedia(_url);
                 OpenStateChange?.Invoke(this, new _WMPOCXEvents_OpenStateChangeEvent((int)WMPOpenState.wmposMediaOpening));
+                Error.clearErrorQueue();
                 Error.Add("Windows Media Player is not available here: " + _url + " cannot be opened");
                 MediaError?.Invoke(this, new _WMPOCXEvents_MediaErrorEvent(currentMedia));
             }

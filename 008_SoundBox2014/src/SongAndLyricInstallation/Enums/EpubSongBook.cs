@@ -20,11 +20,4 @@ namespace SoundBox2014.SongAndLyricInstallation.Enums
             }
         }
     }
-
-    public enum EpubSongBookType {
-        Old,
-        New,
-        New2017,
-    }
-    
 }

@@ -6,8 +6,7 @@ namespace SoundBox2014.SongAndLyricInstallation.SelectSongBook
     using System;
     using System.Runtime.CompilerServices;
     using System.ComponentModel;
-    using SoundBoxRemoteTimerWindows;
-    using SoundBoxRemoteTimerWindows.Annotations;
+    using JetBrains.Annotations;
     using SoundBox2014.AppOptions;
     using SoundBox2014.SongAndLyricInstallation.Models;
 

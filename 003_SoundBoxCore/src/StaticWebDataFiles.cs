@@ -19,12 +19,19 @@ namespace SoundBox.Core
             get { return Environment.GetEnvironmentVariable("SOUNDBOX_CV8_HOME") ?? "http://downloads.example/app/"; }
         }
 
-        /// <summary>
-        /// Only a file name; no mirror URL is built for it here.
-        /// </summary>
         public static string MtgSongsFileName
         {
             get { return "mtg_songs_1.xml"; }
+        }
+
+        public static string MtgSongsUrl1
+        {
+            get { return Cv8Home + MtgSongsFileName; }
+        }
+
+        public static string MtgSongsUrl2
+        {
+            get { return AzureBlobHome + MtgSongsFileName; }
         }
 
         public static string OldSongSourcesUrl1

@@ -8,7 +8,7 @@ using SoundBox2014.Properties;
 namespace SoundBox2014
 {
     /// <summary>
-    /// Song file lists are read once per process; files added to the folder later are not seen.
+    /// Song file lists are read once and kept until Clear is called (after songs are installed).
     /// </summary>
     internal static class SongDataCache
     {
@@ -30,6 +30,18 @@ namespace SoundBox2014
             }
 
             return _mp3Files;
+        }
+
+        /// <summary>
+        /// Forgets both lists, so the next call scans the songs folder again.
+        /// </summary>
+        public static void Clear()
+        {
+            lock (_locker)
+            {
+                _mp3Files = null;
+                _mp4Files = null;
+            }
         }
 
         private static DirectoryInfo GetSongsFolder()

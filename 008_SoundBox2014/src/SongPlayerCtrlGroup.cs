@@ -433,7 +433,7 @@ namespace SoundBox2014
                 LocalisedName = _localisedName,
                 Title = iSongNum == 0 ? Resources.UNKNOWN_SONG_NUMBER : _captionTextBlock.Text,
                 SongNumber = iSongNum,
-                Status = IsPlaying ? SongStatus.Playing : (Empty ? SongStatus.Empty : SongStatus.Paused),
+                Status = IsPlaying ? SongStatus.Playing : (Empty ? SongStatus.Empty : SongStatus.Ready),
                 LengthMillisecs = GetSongLengthMillisecs()
             };
         }

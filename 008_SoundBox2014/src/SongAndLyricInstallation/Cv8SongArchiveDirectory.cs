@@ -237,8 +237,8 @@ namespace SoundBox2014.SongAndLyricInstallation
         }
 
         /// <summary>
-        /// Returns the first enum value, in declaration order, whose key occurs anywhere in the
-        /// file name; so if one key contains another, the earlier value wins.
+        /// Returns the first enum value, in declaration order, whose key followed by "_" occurs in
+        /// the file name, so "iasnm_E.mp3.zip" is not taken for the "iasn" key.
         /// </summary>
         private static SongArchiveMusicType GetMusicArchiveType(string path)
         {
@@ -249,7 +249,7 @@ namespace SoundBox2014.SongAndLyricInstallation
             {
                 if (mtype != SongArchiveMusicType.Unknown)
                 {
-                    var test = mtype.GetJwKey();
+                    var test = mtype.GetJwKey() + "_";
                     if (file.IndexOf(test, StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         return mtype;

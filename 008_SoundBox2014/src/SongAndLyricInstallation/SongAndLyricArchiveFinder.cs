@@ -26,24 +26,30 @@ namespace SoundBox2014.SongAndLyricInstallation
         }
 
         /// <summary>
+        /// SOUNDBOX_MEDIA_LINKS_API points the media-links API at another host (a local server in tests).
+        /// </summary>
+        private static string ApiHome =>
+            Environment.GetEnvironmentVariable("SOUNDBOX_MEDIA_LINKS_API") ?? "https://www.jw.org/apps/GETPUBMEDIALINKS";
+
+        /// <summary>
         /// The catalogue code is inserted into the query unescaped.
         /// </summary>
         private string GetApiUrlForMP4s(SongArchiveMusicType musicType, string jwLanguageCode)
         {
             return
-                $"https://www.jw.org/apps/GETPUBMEDIALINKS?output=json&pub={musicType.GetJwKey()}&fileformat=MP4&alllangs=0&langwritten={jwLanguageCode}";
+                $"{ApiHome}?output=json&pub={musicType.GetJwKey()}&fileformat=MP4&alllangs=0&langwritten={jwLanguageCode}";
         }
 
         private string GetApiUrlForMP3s(SongArchiveMusicType musicType, string jwLanguageCode)
         {
             return
-                $"https://www.jw.org/apps/GETPUBMEDIALINKS?output=json&pub={musicType.GetJwKey()}&fileformat=MP3&alllangs=0&langwritten={jwLanguageCode}";
+                $"{ApiHome}?output=json&pub={musicType.GetJwKey()}&fileformat=MP3&alllangs=0&langwritten={jwLanguageCode}";
         }
 
         private string GetApiUrlForEpubs(string jwLanguageCode)
         {
             return
-                $"https://www.jw.org/apps/GETPUBMEDIALINKS?output=json&pub=sjj&fileformat=EPUB&alllangs=0&langwritten={jwLanguageCode}";
+                $"{ApiHome}?output=json&pub=sjj&fileformat=EPUB&alllangs=0&langwritten={jwLanguageCode}";
         }
 
         /// <summary>
@@ -102,7 +108,7 @@ namespace SoundBox2014.SongAndLyricInstallation
                         for (int i = 1; i < 300; i++)
                         {
                             string mp4Id =
-                                $"{SongArchiveMusicType.New2017.GetJwKey()}_{jwCode}_{i:D3}_r720P.mp4";
+                                $"{SongArchiveMusicType.New2017.GetJwKey()}_{TransformLanguageCodeForMP4s(jwCode)}_{i:D3}_r720P.mp4";
                             // The response is treated as plain text rather than parsed JSON; a
                             // case-insensitive match on the expected file name is enough to locate
                             // the entry.
@@ -253,7 +259,7 @@ namespace SoundBox2014.SongAndLyricInstallation
                         string apiResponse = wc.DownloadString(apiUrl);
 
                         string archiveWeWant =
-                            $"{musicType.GetJwKey()}_{jwCode}.mp3.zip";
+                            $"{musicType.GetJwKey()}_{TransformLanguageCodeForMP3Archives(musicType, jwCode)}.mp3.zip";
                         int indexOfArchiveId = apiResponse.IndexOf(archiveWeWant, StringComparison.OrdinalIgnoreCase);
 
                         if (indexOfArchiveId >= 0)
@@ -327,7 +333,7 @@ namespace SoundBox2014.SongAndLyricInstallation
                             string apiResponse = wc.DownloadString(apiUrl);
 
                             string epubWeWant =
-                                $"{EpubSongBookType.New2017.GetJwKey()}_{jwCode}.epub";
+                                $"{EpubSongBookType.New2017.GetJwKey()}_{TransformLanguageCodeFor2017Epub(jwCode)}.epub";
                             int indexOfEpubId = apiResponse.IndexOf(epubWeWant, StringComparison.OrdinalIgnoreCase);
 
                             if (indexOfEpubId >= 0)

@@ -177,6 +177,9 @@ namespace SoundBox2014.SongAndLyricInstallation
                 SafeDelete(track.LocalPath);
 
                 File.Move(track.TempLocalPath, track.LocalPath);
+
+                // Recorded so that an unchanged remote file is not fetched again.
+                DownloadSignaturesFile.Add(track.Url, track.LocalPath, track.BytesToDownload, track.ETag);
             }
 
             track.Finished = true;

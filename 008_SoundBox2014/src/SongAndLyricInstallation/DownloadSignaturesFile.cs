@@ -16,6 +16,8 @@ namespace SoundBox2014.SongAndLyricInstallation
     {
         private static readonly ILog _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
+        private static readonly object _locker = new object();
+
         private const string SIGS_FILE_NAME = "download_signatures_1.xml";
 
         private const string SIGNATURES = "signatures";
@@ -40,6 +42,15 @@ namespace SoundBox2014.SongAndLyricInstallation
         {
             var hash = Utils.CalculateBigFileHash(localPath);
 
+            // Downloads finish on several threads at once; each read-change-save must not overlap.
+            lock (_locker)
+            {
+                AddSignature(uri, localPath, length, etag, hash);
+            }
+        }
+
+        private static void AddSignature(Uri uri, string localPath, long length, string etag, string hash)
+        {
             var x = ReadSigsFile();
             var sigs = x.Root.Element(SIGNATURES);
             var sig = GetSignature(sigs, uri);

@@ -35,7 +35,7 @@ namespace SoundBox2014
 
             DateTime? rc = null;
 
-            string[] parts = fullPath.Split('\\').Last().Split('-');
+            string[] parts = fullPath.Split(Path.DirectorySeparatorChar).Last().Split('-');
 
             if (parts.Length == 3)
             {

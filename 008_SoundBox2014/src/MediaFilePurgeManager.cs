@@ -47,7 +47,7 @@ namespace SoundBox2014
             foreach (var yearFolderName in Directory.EnumerateDirectories(_rootMediaCalendarFolderName))
             {
                 int year;
-                if (int.TryParse(yearFolderName.Substring(yearFolderName.LastIndexOf("\\", StringComparison.Ordinal) + 1), out year) && year > 2010)
+                if (int.TryParse(yearFolderName.Substring(yearFolderName.LastIndexOf(Path.DirectorySeparatorChar) + 1), out year) && year > 2010)
                 {
                     if (year <= DateTime.UtcNow.Year)
                     {
@@ -69,7 +69,7 @@ namespace SoundBox2014
                                 DateTime dateFolder;
                                 // Names are parsed with the invariant culture; a name that does
                                 // not parse is kept.
-                                if (DateTime.TryParse(dateFolderName.Substring(dateFolderName.LastIndexOf("\\", StringComparison.Ordinal) + 1), CultureInfo.InvariantCulture, DateTimeStyles.None, out dateFolder))
+                                if (DateTime.TryParse(dateFolderName.Substring(dateFolderName.LastIndexOf(Path.DirectorySeparatorChar) + 1), CultureInfo.InvariantCulture, DateTimeStyles.None, out dateFolder))
                                 {
                                     if ((DateTime.UtcNow - dateFolder).TotalDays > OLD_MEDIA_DAYS) result.Add(dateFolderName);
                                 }
@@ -91,7 +91,7 @@ namespace SoundBox2014
             foreach (var yearFolderName in Directory.EnumerateDirectories(_rootRecordingsFolderName))
             {
                 int year;
-                if (int.TryParse(yearFolderName.Substring(yearFolderName.LastIndexOf("\\", StringComparison.Ordinal) + 1), out year) && year > 2010 && year <= DateTime.UtcNow.Year)
+                if (int.TryParse(yearFolderName.Substring(yearFolderName.LastIndexOf(Path.DirectorySeparatorChar) + 1), out year) && year > 2010 && year <= DateTime.UtcNow.Year)
                 {
                     var yearEnd = new DateTime(year, 12, 31);
                     if ((DateTime.UtcNow - yearEnd).TotalDays > OLD_RECORDINGS_DAYS)
@@ -105,7 +105,7 @@ namespace SoundBox2014
                         foreach (var monthFolderName in Directory.EnumerateDirectories(yearFolderName))
                         {
                             int month;
-                            if (int.TryParse(monthFolderName.Substring(monthFolderName.LastIndexOf("\\", StringComparison.Ordinal) + 1), out month) && month > 0 && month <= 12)
+                            if (int.TryParse(monthFolderName.Substring(monthFolderName.LastIndexOf(Path.DirectorySeparatorChar) + 1), out month) && month > 0 && month <= 12)
                             {
                                 // e.g. month 2 of 2024 gives 29 February 2024, and that folder
                                 // goes once now is more than 182 days past it.
@@ -166,7 +166,7 @@ namespace SoundBox2014
                 using (var client = new HttpClient())
                 {
                     client.Timeout = TimeSpan.FromMilliseconds(15000);
-                    var request = new HttpRequestMessage(HttpMethod.Head, "http://timecheck.example");
+                    var request = new HttpRequestMessage(HttpMethod.Head, Environment.GetEnvironmentVariable("SOUNDBOX_TIMECHECK_URL") ?? "http://timecheck.example");
                     // Blocks the calling thread for up to the 15-second timeout; a HEAD request is
                     // enough because only the Date header is read.
                     DateTimeOffset? date = client.SendAsync(request).Result.Headers.Date;

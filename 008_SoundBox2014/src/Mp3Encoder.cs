@@ -36,6 +36,17 @@ namespace SoundBox2014
             LameEncoder.beWriteVBRHeader(file);
         }
 
+        /// <summary>
+        /// Hands on the last samples the encoder still holds; called at the end of each recording.
+        /// </summary>
+        public void Flush()
+        {
+            LameEncoder.beDeinitStream(_streamHandle, _mp3Buffer, ref _numBytesEncoded);
+
+            if (OnDataAvailable != null && _numBytesEncoded > 0)
+                OnDataAvailable(_mp3Buffer, _numBytesEncoded);
+        }
+
         private void CloseStream()
         {
             LameEncoder.beCloseStream(_streamHandle);

@@ -208,7 +208,9 @@ namespace SoundBox2014
             {
                 if (_rawWave)
                     WriteWavHeader(_dataLength);
-                
+                else
+                    _mp3Encoder.Flush();
+
                 _fileStream.Close();
 
                 if (!_rawWave)
@@ -479,7 +481,9 @@ namespace SoundBox2014
             header.chunk.id[1] = 'I';
             header.chunk.id[2] = 'F';
             header.chunk.id[3] = 'F';
-            header.chunk.size = Marshal.SizeOf(fmt) + Marshal.SizeOf(new RiffChunk()) + length;
+            // The RIFF size counts everything after its own id and size: "WAVE", the fmt chunk and
+            // the data chunk, i.e. 36 + length.
+            header.chunk.size = 4 + Marshal.SizeOf(fmt) + Marshal.SizeOf(new RiffChunk()) + length;
             header.rifftype = new char[4];
             header.rifftype[0] = 'W';
             header.rifftype[1] = 'A';

@@ -247,7 +247,7 @@ public sealed class SoundSystem : IDisposable
     /// The steps must come before init: driver, speaker mode, buffer sizes and software format
     /// cannot be changed once the system is initialised.
     /// </summary>
-    public unsafe void Init(int driverId)
+    public void Init(int driverId)
     {
 
         var playbackDrivers = GetNumPlaybackDrivers();

@@ -29,7 +29,7 @@ namespace SoundBox2014.FolderManagement
                 Utils.CreateDirectory(folder);
                 if (grantAllAccess)
                 {
-                    Utils.GrantAccessToFolder(folder);
+                    SoundBox.MediaJuice.Utilities.Utils.GrantAccessToFolder(folder);
                 }
                 createdJustNow = true;
             }

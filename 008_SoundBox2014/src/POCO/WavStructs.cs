@@ -33,4 +33,19 @@ namespace SoundBox2014.POCO
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
         public char[] rifftype;
     }
+
+    /// <summary>
+    /// The "fmt " chunk of a PCM WAV file: chunk tag and size, then the format, 24 bytes in all.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    internal struct FmtChunk
+    {
+        public RiffChunk chunk;
+        public ushort wFormatTag;
+        public ushort nChannels;
+        public uint nSamplesPerSec;
+        public uint nAvgBytesPerSec;
+        public ushort nBlockAlign;
+        public ushort wBitsPerSample;
+    }
 }

@@ -140,7 +140,7 @@ namespace SoundBox2014.player {
             _sound = _soundSystem.CreateMp3FileSound(file);
             // Created paused and then unpaused; PlaySnippet uses this gap to set position and
             // volume before any audio is heard.
-            _channel = _soundSystem.PlaySound(_sound, paused: true);
+            _channel = _soundSystem.PlaySound(_sound, initiallyPaused: true);
             _channel.IsPaused = false;
             _timer.Enabled = true;
             OnSoundStarted?.Invoke();
@@ -155,7 +155,7 @@ namespace SoundBox2014.player {
             _stopFired = false;
             _firedLyricEnd = false;
             _sound = _soundSystem.CreateMp3FileSound(file);
-            _channel = _soundSystem.PlaySound(_sound, paused: true);
+            _channel = _soundSystem.PlaySound(_sound, initiallyPaused: true);
             if (useSnippets) {
                 _channel.SetPosition(20);
             }

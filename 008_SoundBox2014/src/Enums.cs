@@ -140,4 +140,16 @@ namespace SoundBox2014
         NOT_SET = 4,
         MAX_INDICATOR = 5
     }
+
+    /// <summary>
+    /// State of one kind of media on the media page (video, image file, web page, audio). Hidden
+    /// means none of that kind is presented.
+    /// </summary>
+    public enum MediaPageMediaState
+    {
+        Hidden,
+        Showing,
+        Paused,
+        Fading
+    }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Ab2d.Controls;
 using log4net;
 using SoundBox2014.AppOptions;
 using SoundBox2014.FolderManagement;
@@ -29,10 +28,10 @@ namespace SoundBox2014.DragAndDrop
         {
             var result = false;
             if ((_mediaPageController != null) &&
-                (_mediaPageController.VideoState == ControllerState.Stopped) &&
-                (_mediaPageController.MediaState == ControllerState.Stopped) &&
-                (_mediaPageController.BrowserState == ControllerState.Stopped) &&
-                (_mediaPageController.AudioState == ControllerState.Stopped))
+                (_mediaPageController.VideoState == MediaPageMediaState.Hidden) &&
+                (_mediaPageController.MediaState == MediaPageMediaState.Hidden) &&
+                (_mediaPageController.BrowserState == MediaPageMediaState.Hidden) &&
+                (_mediaPageController.AudioState == MediaPageMediaState.Hidden))
             {
                 result = GetSupportedDropOrPasteFiles(data).Any();
             }
@@ -140,9 +139,9 @@ namespace SoundBox2014.DragAndDrop
                     _mediaPageController.EnableFolderWatchers(true);
                     if (pageToOpen.HasValue && 
                         (pageToOpen != _mediaPageController.CurrentPage) &&
-                        _mediaPageController.MediaState == ControllerState.Stopped &&
-                        _mediaPageController.VideoState == ControllerState.Stopped &&
-                        _mediaPageController.BrowserState == ControllerState.Stopped)
+                        _mediaPageController.MediaState == MediaPageMediaState.Hidden &&
+                        _mediaPageController.VideoState == MediaPageMediaState.Hidden &&
+                        _mediaPageController.BrowserState == MediaPageMediaState.Hidden)
                     {
                         _mediaPageController.ChangePage(pageToOpen.Value);
                     }

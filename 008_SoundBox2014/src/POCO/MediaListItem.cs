@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SoundBox2014.AppOptions;
 using SoundBox2014.FilePresentation;
+using JetBrains.Annotations;
 
 namespace SoundBox2014.POCO
 {

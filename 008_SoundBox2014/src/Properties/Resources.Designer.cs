@@ -1197,5 +1197,18 @@ namespace SoundBox2014.Properties
         internal static global::System.Drawing.Bitmap up => (global::System.Drawing.Bitmap)ResourceManager.GetObject("up", resourceCulture);
 
         internal static global::System.Drawing.Bitmap mp3AlbumArt => (global::System.Drawing.Bitmap)ResourceManager.GetObject("mp3AlbumArt", resourceCulture);
+    
+
+        internal static string MEDIA_PLAY => ResourceManager.GetString("MEDIA_PLAY", resourceCulture);
+
+        internal static string MEDIA_STOP => ResourceManager.GetString("MEDIA_STOP", resourceCulture);
+
+        internal static string MEDIA_PAUSE => ResourceManager.GetString("MEDIA_PAUSE", resourceCulture);
+
+        internal static string MEDIA_RESUME => ResourceManager.GetString("MEDIA_RESUME", resourceCulture);
+
+        internal static string MEDIA_ADJUST => ResourceManager.GetString("MEDIA_ADJUST", resourceCulture);
+
+        internal static string MEDIA_NO_MONITOR => ResourceManager.GetString("MEDIA_NO_MONITOR", resourceCulture);
     }
 }

@@ -194,8 +194,8 @@ namespace SoundBox2014.MediaPage
                 combo.Items.Add(string.Format("{0} ({1}x{2})", screen.DeviceName.TrimStart('\\', '.'), screen.Bounds.Width, screen.Bounds.Height));
             }
             var index = ApplicationOptions.Instance.MediaGeneral.VideoMonitorIndex;
+            // Selecting raises SelectionChanged, which places the presentation window.
             combo.SelectedIndex = index < combo.Items.Count ? index : 0;
-            TargetMonitorChanged();
         }
 
         private void TargetMonitorChanged()
@@ -414,7 +414,9 @@ namespace SoundBox2014.MediaPage
                     paths.AddRange(Directory.EnumerateDirectories(folder).Where(d => ImagePresentationFolder.GetAllImages(d).Any()));
                 }
             }
-            paths.Sort((a, b) => MediaListingCode.CompareMediaItems(GetTitle(a), GetTitle(b)));
+            // Sorted by the names as stored, so listing codes order the items even when they are
+            // stripped from the titles shown.
+            paths.Sort((a, b) => MediaListingCode.CompareMediaItems(Path.GetFileName(a), Path.GetFileName(b)));
             return paths;
         }
 
@@ -864,17 +866,18 @@ namespace SoundBox2014.MediaPage
         /// </summary>
         public void FillEnumerationRequest(EnumerateMediaEventArgs e)
         {
-            FillEnumeration(e, _items.Select(i => i.FullPath), GetMediaTab(CurrentPage), _apiMediaMap);
+            FillEnumeration(e, _items.Select(i => i.FullPath), GetMediaTab(CurrentPage), _apiMediaMap, GetTitle);
         }
 
-        internal static void FillEnumeration(EnumerateMediaEventArgs e, IEnumerable<string> paths, MediaTab tab, MediaItemMap map)
+        internal static void FillEnumeration(EnumerateMediaEventArgs e, IEnumerable<string> paths, MediaTab tab, MediaItemMap map,
+            Func<string, string> getTitle)
         {
             foreach (var path in paths)
             {
                 var item = map.RegisterMediaItem(path, tab, GetMediaFileType(path));
                 if (string.IsNullOrEmpty(e.OptionalMediaItemKey) || e.OptionalMediaItemKey == item.Id)
                 {
-                    e.Add(new MediaInfo { Id = item.Id, Title = GetTitle(path), Type = item.FileType.ToString() });
+                    e.Add(new MediaInfo { Id = item.Id, Title = getTitle(path), Type = item.FileType.ToString() });
                 }
             }
             if (!string.IsNullOrEmpty(e.OptionalMediaItemKey) && e.Count() == 0)

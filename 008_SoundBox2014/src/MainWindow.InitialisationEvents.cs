@@ -291,8 +291,9 @@ namespace SoundBox2014
                             if (CanShowTimeOfDay())
                             {
                                 // Clearing the timestamp ends the student-counsel display, so
-                                // later ticks go straight to time of day.
+                                // later ticks go straight to time of day, at the base interval.
                                 _recentlyEndedStudentTalkTimer = null;
+                                ((System.Timers.Timer)sender).Interval = TIME_OF_DAY_INTERVAL_MS;
                                 // A playing song's number is shown. Otherwise the next song to
                                 // play is shown, and background music does not count as playing.
                                 _songNumberToDisplayOnTimerMonitor = IsSongPlaying() ? GetCurrentPlayingSong() : _playerControls.GetNextSongToPlay();
@@ -564,7 +565,7 @@ namespace SoundBox2014
                 {
                     // When not playing, a disabled play button is reported as Disabled.
                     // AutoStopped is only filled in this branch.
-                    e.Status = BtnPlayBackground.IsEnabled ? BackgroundMusicStatus.Off : BackgroundMusicStatus.Disabled;
+                    e.Status = BtnPlayBackground.IsEnabled ? BackgroundMusicStatus.NotPlaying : BackgroundMusicStatus.Disabled;
                     e.AutoStopped = _autoStoppedBackgroundMusic;
                 }
             }));
@@ -931,7 +932,7 @@ namespace SoundBox2014
         void h_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
         {
             // Hands the URI to the shell's default handler instead of navigating inside the app.
-            System.Diagnostics.Process.Start(e.Uri.ToString());
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
         }
     }
 }

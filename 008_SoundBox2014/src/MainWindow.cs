@@ -162,7 +162,7 @@ namespace SoundBox2014
                         _mediaPageController.VideoState == VideoState.Unknown)
                     {
                         return _songPlayer == null ||
-                               _songPlayer.PlayerStatus == PlayerStatus.Stopped ||
+                               _songPlayer.PlayerStatus == PlayerStatus.NotPlaying ||
                                _songPlayer.PlayerStatus == PlayerStatus.PlayingBackground;
                     }
                 }
@@ -546,7 +546,7 @@ namespace SoundBox2014
             });
             _talkTimers.Add(new TalkTimer(
                 TimerMiscBtn3, TimerMiscLbl3, T17Title,
-                new TimeSpan(0, MTG_PREAMBLE_DURATION_SECS, 0), TimerMiscBtnMinus3, TimerMiscBtnPlus3, false, false)
+                TimeSpan.FromSeconds(MTG_PREAMBLE_DURATION_SECS), TimerMiscBtnMinus3, TimerMiscBtnPlus3, false, false)
             {
                 Name = "Misc3",
                 LocalisedTabName = tab5Name,
@@ -763,6 +763,8 @@ namespace SoundBox2014
 
                 //Save window position
                 MainWindowSettings mws = new MainWindowSettings();
+                mws.WindowTop = Top;
+                mws.WindowLeft = Left;
                 mws.Save();
             }
         }

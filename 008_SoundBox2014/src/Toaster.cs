@@ -76,7 +76,7 @@ namespace SoundBox2014
         {
             System.Action onClick = () =>
             {
-                Process.Start("http://updates.example/soundbox/jan2017.html");
+                Process.Start(new ProcessStartInfo("http://updates.example/soundbox/jan2017.html") { UseShellExecute = true });
             };
 
             if (timeLeft > TimeSpan.Zero)

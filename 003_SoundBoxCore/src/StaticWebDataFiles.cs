@@ -75,6 +75,25 @@ namespace SoundBox.Core
         }
 
         /// <summary>
+        /// The meetings feed of one media language (e.g. "en"): the meetings, their slideshows and
+        /// the media items to fetch into the media calendar.
+        /// </summary>
+        public static string MeetingsFeedFileName(string language)
+        {
+            return "meetings_" + language + "_1.xml";
+        }
+
+        public static string MeetingsFeedUrl1(string language)
+        {
+            return Cv8Home + MeetingsFeedFileName(language);
+        }
+
+        public static string MeetingsFeedUrl2(string language)
+        {
+            return AzureBlobHome + MeetingsFeedFileName(language);
+        }
+
+        /// <summary>
         /// These names are mutable static fields, so the URL properties reflect any change made at
         /// runtime.
         /// </summary>

@@ -1197,5 +1197,38 @@ namespace SoundBox2014.Properties
         internal static global::System.Drawing.Bitmap up => (global::System.Drawing.Bitmap)ResourceManager.GetObject("up", resourceCulture);
 
         internal static global::System.Drawing.Bitmap mp3AlbumArt => (global::System.Drawing.Bitmap)ResourceManager.GetObject("mp3AlbumArt", resourceCulture);
+
+        /// <summary>Looks up a string like "{0} recordings, {1:0.0} MB".</summary>
+        internal static string RECORDINGS_SUMMARY => ResourceManager.GetString("RECORDINGS_SUMMARY", resourceCulture);
+
+        /// <summary>Looks up a string like "Record".</summary>
+        internal static string RECORD => ResourceManager.GetString("RECORD", resourceCulture);
+
+        /// <summary>Looks up a string like "Stop".</summary>
+        internal static string STOP_RECORDING => ResourceManager.GetString("STOP_RECORDING", resourceCulture);
+
+        /// <summary>Looks up a string like "Automated recording cannot be stopped by hand".</summary>
+        internal static string AUTO_RECORDING_NO_STOP => ResourceManager.GetString("AUTO_RECORDING_NO_STOP", resourceCulture);
+
+        /// <summary>Looks up a string like "On".</summary>
+        internal static string API_ON => ResourceManager.GetString("API_ON", resourceCulture);
+
+        /// <summary>Looks up a string like "Off".</summary>
+        internal static string API_OFF => ResourceManager.GetString("API_OFF", resourceCulture);
+
+        /// <summary>Looks up a string like "(none)".</summary>
+        internal static string NO_TIMER_MONITOR => ResourceManager.GetString("NO_TIMER_MONITOR", resourceCulture);
+
+        /// <summary>Looks up a string like "Media downloads completed: {0} files".</summary>
+        internal static string MEDIA_DOWNLOADS_DONE => ResourceManager.GetString("MEDIA_DOWNLOADS_DONE", resourceCulture);
+
+        /// <summary>Looks up a string like "{0} media files could not be downloaded".</summary>
+        internal static string MEDIA_DOWNLOADS_FAILED => ResourceManager.GetString("MEDIA_DOWNLOADS_FAILED", resourceCulture);
+
+        /// <summary>Looks up a string like "Expand".</summary>
+        internal static string EXPAND => ResourceManager.GetString("EXPAND", resourceCulture);
+
+        /// <summary>Looks up a string like "Collapse".</summary>
+        internal static string COLLAPSE => ResourceManager.GetString("COLLAPSE", resourceCulture);
     }
 }

@@ -890,8 +890,8 @@ namespace SoundBox2014
         /// </summary>
         private void FillItemTimerTargetMonitorCombo()
         {
-            var screens = System.Windows.Forms.Screen.AllScreens;
-            var names = new List<string> { Properties.Resources.NO_TIMER_MONITOR };
+            var screens = _monitors;
+            var names = new List<string> { Properties.Resources.MEDIA_NO_MONITOR };
             for (int i = 0; i < screens.Length; i++)
             {
                 string displayName = i < ApplicationOptions.Instance.DisplayNames.Count
@@ -927,7 +927,7 @@ namespace SoundBox2014
         }
 
         /// <summary>
-        /// Monitors can come and go, so the list is read again each time it opens.
+        /// The list is filled again each time it opens, so it follows the chosen index.
         /// </summary>
         private void TargetTimerMonitorCombo_DropDownOpened(object sender, EventArgs e)
         {
@@ -942,6 +942,9 @@ namespace SoundBox2014
 
             ApplicationOptions.Instance.TimerWindow.TimerMonitorIndex = TargetTimerMonitorCombo.SelectedIndex;
             LockTimerMonitorCombo();
+            // A window already showing stays where it is, so it is hidden first and shown again
+            // on the new monitor.
+            _platformTimerWindow?.Hide();
             InitPlatformTimerWindow();
         }
 

@@ -159,7 +159,7 @@ namespace SoundBox2014
                 if ((DateTime.UtcNow - _lastPurgedFiles).TotalHours > 10)
                 {
                     if ((DateTime.UtcNow - _appStartTime).TotalMinutes > 2 &&
-                        _mediaPageController.VideoState == VideoState.Unknown)
+                        _mediaPageController.VideoState == MediaPageMediaState.Hidden)
                     {
                         return _songPlayer == null ||
                                _songPlayer.PlayerStatus == PlayerStatus.NotPlaying ||

@@ -1216,9 +1216,6 @@ namespace SoundBox2014.Properties
         /// <summary>Looks up a string like "Off".</summary>
         internal static string API_OFF => ResourceManager.GetString("API_OFF", resourceCulture);
 
-        /// <summary>Looks up a string like "(none)".</summary>
-        internal static string NO_TIMER_MONITOR => ResourceManager.GetString("NO_TIMER_MONITOR", resourceCulture);
-
         /// <summary>Looks up a string like "Media downloads completed: {0} files".</summary>
         internal static string MEDIA_DOWNLOADS_DONE => ResourceManager.GetString("MEDIA_DOWNLOADS_DONE", resourceCulture);
 

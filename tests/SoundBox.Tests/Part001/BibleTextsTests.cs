@@ -12,7 +12,7 @@ namespace SoundBox.Tests.Part001
     /// The Bible EPUB comes through the media-links API, answered by the local content server from a
     /// temp folder; SOUNDBOX_MEDIA_LINKS_API is process-wide, hence the collection.
     /// </summary>
-    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+    [Collection("PROCESS_SETTINGS")]
     public class BibleTextsTests : IDisposable
     {
         private readonly string _served = Directory.CreateTempSubdirectory("sb001").FullName;

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace SoundBox.Tests.Part003
 {
+    [Collection("PROCESS_SETTINGS")]
     public class CoreWebTests
     {
         [Fact]
@@ -78,21 +79,26 @@ namespace SoundBox.Tests.Part003
         }
 
         [Fact]
-        public void StaticWebDataFiles_GivesTwoMirrorsOfEachDataFile()
+        public void StaticWebDataFiles_GivesTwoMirrorsOfEachDataFile_OnTheSetHosts()
         {
-            var pairs = new[]
+            var saved = (Environment.GetEnvironmentVariable("SOUNDBOX_CV8_HOME"), Environment.GetEnvironmentVariable("SOUNDBOX_AZURE_BLOB_HOME"));
+            Environment.SetEnvironmentVariable("SOUNDBOX_CV8_HOME", "http://127.0.0.1:1/one/");
+            Environment.SetEnvironmentVariable("SOUNDBOX_AZURE_BLOB_HOME", "http://127.0.0.1:1/two/");
+            try
             {
-                (StaticWebDataFiles.VersionUrl1, StaticWebDataFiles.VersionUrl2, "ver_1.xml"),
-                (StaticWebDataFiles.OldSongSourcesUrl1, StaticWebDataFiles.OldSongSourcesUrl2, "song_sources_5.xml"),
-                (StaticWebDataFiles.LanguageCodesUrl1, StaticWebDataFiles.LanguageCodesUrl2, "language_codes_1.xml"),
-                (StaticWebDataFiles.CurationControlUrl1, StaticWebDataFiles.CurationControlUrl2, "curation_control_1.xml"),
-            };
-            foreach (var (url1, url2, file) in pairs)
+                Assert.Equal("http://127.0.0.1:1/one/ver_1.xml", StaticWebDataFiles.VersionUrl1);
+                Assert.Equal("http://127.0.0.1:1/two/ver_1.xml", StaticWebDataFiles.VersionUrl2);
+                Assert.Equal("http://127.0.0.1:1/one/song_sources_5.xml", StaticWebDataFiles.OldSongSourcesUrl1);
+                Assert.Equal("http://127.0.0.1:1/two/song_sources_5.xml", StaticWebDataFiles.OldSongSourcesUrl2);
+                Assert.Equal("http://127.0.0.1:1/one/language_codes_1.xml", StaticWebDataFiles.LanguageCodesUrl1);
+                Assert.Equal("http://127.0.0.1:1/two/language_codes_1.xml", StaticWebDataFiles.LanguageCodesUrl2);
+                Assert.Equal("http://127.0.0.1:1/one/curation_control_1.xml", StaticWebDataFiles.CurationControlUrl1);
+                Assert.Equal("http://127.0.0.1:1/two/curation_control_1.xml", StaticWebDataFiles.CurationControlUrl2);
+            }
+            finally
             {
-                Assert.NotEqual(url1, url2);
-                Assert.True(Uri.IsWellFormedUriString(url1, UriKind.Absolute));
-                Assert.EndsWith("/" + file, url1);
-                Assert.EndsWith("/" + file, url2);
+                Environment.SetEnvironmentVariable("SOUNDBOX_CV8_HOME", saved.Item1);
+                Environment.SetEnvironmentVariable("SOUNDBOX_AZURE_BLOB_HOME", saved.Item2);
             }
         }
 

@@ -12,7 +12,7 @@ namespace SoundBox.Tests.Part006
     /// Timings and lyrics read through the media-links API, answered by the local content server
     /// from the files in a temp folder. One collection, as SOUNDBOX_MEDIA_LINKS_API is process-wide.
     /// </summary>
-    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+    [Collection("PROCESS_SETTINGS")]
     public class MediaLinksApiTests : IDisposable
     {
         private readonly string _root = Directory.CreateTempSubdirectory("sb006").FullName;

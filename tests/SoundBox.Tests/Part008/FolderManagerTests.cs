@@ -10,7 +10,7 @@ namespace SoundBox.Tests.Part008
 {
     // FolderManager reads CommandLineParser.Instance; each test installs a parser built from its
     // own items in that singleton.
-    [Collection("SOUNDBOX_COMMAND_LINE")]
+    [Collection("PROCESS_SETTINGS")]
     public class FolderManagerTests : IDisposable
     {
         private readonly string _root = Directory.CreateTempSubdirectory().FullName;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SoundBox.Tests.Part008
 {
-    [Collection("SOUNDBOX_DATA_HOSTS")]
+    [Collection("PROCESS_SETTINGS")]
     public class VersionFinderTests
     {
         [Fact]

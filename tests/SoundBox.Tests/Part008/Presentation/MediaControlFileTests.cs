@@ -12,6 +12,7 @@ namespace SoundBox.Tests.Part008.Presentation
     /// The store of each image's zoom and position per monitor (media_control_file_1.xml in the
     /// app-data folder), as the image preview and the presentation window use it.
     /// </summary>
+    [Collection("PROCESS_SETTINGS")]
     public class MediaControlFileTests : IDisposable
     {
         private readonly string _controlFile = Path.Combine(FolderManager.GetAppDataFolder(), "media_control_file_1.xml");

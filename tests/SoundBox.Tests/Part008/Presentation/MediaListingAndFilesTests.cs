@@ -58,7 +58,7 @@ namespace SoundBox.Tests.Part008.Presentation
         /// A stand-in ffmpeg on PATH writes the frame and logs each call. PATH is process-wide,
         /// hence the collection.
         /// </summary>
-        [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+        [Collection("PROCESS_SETTINGS")]
         public class VideoThumbnails
         {
             [Fact]

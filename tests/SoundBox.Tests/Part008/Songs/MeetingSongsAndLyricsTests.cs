@@ -12,7 +12,7 @@ namespace SoundBox.Tests.Part008.Songs
     /// Today's songs and timers from mtg_songs_1.xml on the data host; the old lyric files and
     /// their control file in the songs folder's Lyrics folder.
     /// </summary>
-    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+    [Collection("PROCESS_SETTINGS")]
     public class MeetingSongsAndLyricsTests : IDisposable
     {
         private readonly string _root = Directory.CreateTempSubdirectory("sb008mtg").FullName;

@@ -10,7 +10,7 @@ namespace SoundBox.Tests.Part008.Songs
     /// <summary>
     /// The installed song books read from tagged MP3s and MP4s in the songs folder.
     /// </summary>
-    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+    [Collection("PROCESS_SETTINGS")]
     public class SongDataTests : IDisposable
     {
         private readonly string _songs = Directory.CreateTempSubdirectory("sb008data").FullName;

@@ -20,7 +20,7 @@ namespace SoundBox.Tests.Part008.Songs
     /// files (language codes, song sources) and the old book under served/jw.org, the 2017 book
     /// through the media-links API.
     /// </summary>
-    [Collection("SOUNDBOX_MEDIA_LINKS_API")]
+    [Collection("PROCESS_SETTINGS")]
     public class SongInstallationTests : IDisposable
     {
         private readonly string _root = Directory.CreateTempSubdirectory("sb008songs").FullName;

@@ -9,8 +9,8 @@ using Store = SoundBox2014.LocalDataStore.LocalDataStore;
 
 namespace SoundBox.Tests.Part008.Timers
 {
-    // LocalDataStore is static: its tests run one after the other.
-    [Collection("LocalDataStore")]
+    // LocalDataStore and the command line are static: these tests run with the others that set them.
+    [Collection("PROCESS_SETTINGS")]
     public sealed class LocalDataStoreTests : IDisposable
     {
         private readonly string _folder = Directory.CreateTempSubdirectory("sb-store").FullName;

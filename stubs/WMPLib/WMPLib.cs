@@ -76,8 +76,6 @@ namespace WMPLib
     {
         private readonly System.Collections.Generic.List<IWMPErrorItem> _items = new System.Collections.Generic.List<IWMPErrorItem>();
 
-        public int errorCount => _items.Count;
-
         public IWMPErrorItem this[int index] => _items[index];
 
         public void Add(string errorDescription) => _items.Add(new IWMPErrorItem(errorDescription));

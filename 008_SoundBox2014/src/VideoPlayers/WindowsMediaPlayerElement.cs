@@ -136,7 +136,7 @@ using SoundBox2014.AppOptions;
 
             public string VideoFile
             {
-                get { return this.Source?.ToString(); }
+                get { return this.Source.ToString(); }
                 // Needs an absolute path or URI; a relative path cannot be turned into a Uri.
                 set { this.Source = new Uri(value); }
             }

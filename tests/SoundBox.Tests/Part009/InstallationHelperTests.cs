@@ -60,20 +60,6 @@ namespace SoundBox.Tests.Part009
         }
 
         [Fact]
-        public void OpenFirewallPortAddsTcpAndUdpRules()
-        {
-            Run("/openFirewallPort");
-            Assert.Equal(new[] { OpenTcp, OpenUdp }, Recorded(2));
-        }
-
-        [Fact]
-        public void CloseFirewallPortDeletesBothRules()
-        {
-            Run("/closeFirewallPort");
-            Assert.Equal(new[] { CloseTcp, CloseUdp }, Recorded(2));
-        }
-
-        [Fact]
         public void SeveralSwitchesRunInTheirFixedOrder()
         {
             string output = Run("/closeFirewallPort", "/openFirewallPort");

@@ -29,7 +29,7 @@ namespace SoundBox2014.FolderManagement
                 Utils.CreateDirectory(folder);
                 if (grantAllAccess)
                 {
-                    SoundBox.MediaJuice.Utilities.Utils.GrantAccessToFolder(folder);
+                    Utils.GrantAccessToFolder(folder);
                 }
                 createdJustNow = true;
             }

@@ -877,8 +877,7 @@ namespace SoundBox2014
         public bool Toggle(int timerIndex)
         {
             bool enabled = false;
-            // A negative index is not checked here and would throw.
-            if (timerIndex < _talkTimers.Count)
+            if (timerIndex >= 0 && timerIndex < _talkTimers.Count)
             {
                 enabled = _talkTimers[timerIndex].Toggle();
             }

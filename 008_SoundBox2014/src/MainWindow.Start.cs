@@ -243,9 +243,11 @@ namespace SoundBox2014
             _housekeepingTimer.Elapsed += HousekeepingTimerFire;
             _housekeepingTimer.Start();
 
-            // Both reach the network or the disk and marshal their UI work through the Dispatcher.
+            // These reach the network or the disk and marshal their UI work through the Dispatcher;
+            // the page view is sent only while the analytics option is on.
             Task.Run(AutoFillSongsAndTimers);
             Task.Run(CheckForNewVersion);
+            Task.Run(() => new GaAnalytics().Log());
         }
 
         private void AbortStartUp(Exception ex)

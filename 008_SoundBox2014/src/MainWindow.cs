@@ -546,7 +546,7 @@ namespace SoundBox2014
             });
             _talkTimers.Add(new TalkTimer(
                 TimerMiscBtn3, TimerMiscLbl3, T17Title,
-                TimeSpan.FromSeconds(MTG_PREAMBLE_DURATION_SECS), TimerMiscBtnMinus3, TimerMiscBtnPlus3, false, false)
+                new TimeSpan(0, MTG_PREAMBLE_DURATION_SECS, 0), TimerMiscBtnMinus3, TimerMiscBtnPlus3, false, false)
             {
                 Name = "Misc3",
                 LocalisedTabName = tab5Name,

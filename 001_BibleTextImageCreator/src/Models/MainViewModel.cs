@@ -777,7 +777,7 @@ namespace BibleTextImageCreator.Models
         private void FillVerseButtons()
         {
             _verseButtons.Clear();
-            for (int verse = 1; verse <= (ChosenBook?.GetVerseCount(ChapterNumber) ?? 0); verse++)
+            foreach (int verse in ChosenBook?.GetVerseNumbers(ChapterNumber) ?? Enumerable.Empty<int>())
                 _verseButtons.Add(new VerseButtonModel(verse.ToString(), verse, VerseCommand));
         }
 

@@ -39,7 +39,7 @@ namespace SoundBox.Tests.Part001
         {
             ["gen1.xhtml"] = TestEpub.Xhtml("Genesis 1", "<h2>Chapter 1</h2>" +
                 $"<p>{V(1, 1)} In the beginning.</p><p>{V(1, 2)} The earth was\n   formless. {V(1, 3)} And light</p><p>came.</p>"),
-            ["gen2.xhtml"] = TestEpub.Xhtml("Genesis 2", $"<h2>Chapter 2</h2><p>{V(2, 1)} Completed.</p>"),
+            ["gen2.xhtml"] = TestEpub.Xhtml("Genesis 2", $"<h2>Chapter 2</h2><p>{V(2, 1)} Completed. {V(2, 4)} Rested.</p>"),
             ["exo1.xhtml"] = TestEpub.Xhtml("Exodus 1", $"<p>{V(1, 1)} Names.</p>"),
         });
 
@@ -54,7 +54,9 @@ namespace SoundBox.Tests.Part001
             var bible = new BibleEpubStore(_kept).GetBible("E");
             Assert.Equal(new[] { "Genesis", "Exodus" }, bible.Books.Select(b => b.Name));
             Assert.Equal(new[] { 2, 1 }, bible.Books.Select(b => b.ChapterCount));
-            Assert.Equal(3, bible.Books[0].GetVerseCount(1));
+            Assert.Equal(new[] { 1, 2, 3 }, bible.Books[0].GetVerseNumbers(1));
+            // Verses 2 and 3 are not in the text: no button is offered for them.
+            Assert.Equal(new[] { 1, 4 }, bible.Books[0].GetVerseNumbers(2));
 
             var verses = bible.GetVerses(1, 1, new VerseRange { FirstVerse = 2, LastVerse = 3 }).ToList();
             Assert.Equal(new[] { 2, 3 }, verses.Select(v => v.Number));

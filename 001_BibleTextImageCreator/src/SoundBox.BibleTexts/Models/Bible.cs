@@ -32,9 +32,12 @@ namespace SoundBox.BibleTexts.Models
 
         public int ChapterCount => Chapters.Count == 0 ? 0 : Chapters.Keys.Max();
 
-        public int GetVerseCount(int chapter)
+        /// <summary>
+        /// The numbers of the verses a chapter holds, in order; a verse the text lacks is not among them.
+        /// </summary>
+        public IEnumerable<int> GetVerseNumbers(int chapter)
         {
-            return Chapters.TryGetValue(chapter, out var verses) ? verses.Max(v => v.Number) : 0;
+            return Chapters.TryGetValue(chapter, out var verses) ? verses.Select(v => v.Number).Distinct().OrderBy(n => n) : Enumerable.Empty<int>();
         }
     }
 

@@ -182,6 +182,15 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 				return checkBox;
 			}
 
+			// A list of strings is edited one item per line; blank lines are dropped.
+			if (descriptor.PropertyType == typeof(List<string>))
+			{
+				var linesBox = new TextBox { AcceptsReturn = true, MinLines = 2 };
+				valueBinding.Converter = new LinesConverter();
+				linesBox.SetBinding(TextBox.TextProperty, valueBinding);
+				return linesBox;
+			}
+
 			// Strings, numbers and whatever else the property's TypeConverter reads from text
 			// (colours, font families); text that doesn't parse is not written back.
 			var textBox = new TextBox();
@@ -197,6 +206,19 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 			}
 			textBox.SetBinding(TextBox.TextProperty, valueBinding);
 			return textBox;
+		}
+
+		class LinesConverter : IValueConverter
+		{
+			public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+			{
+				return value == null ? string.Empty : string.Join(Environment.NewLine, (List<string>)value);
+			}
+
+			public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+			{
+				return ((string)value).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+			}
 		}
 
 		class TextConverter : IValueConverter

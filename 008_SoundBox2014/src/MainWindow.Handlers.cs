@@ -782,6 +782,7 @@ namespace SoundBox2014
             if (songInstWindow.SomeChangesMade())
             {
                 InitSongData(_songTypeToBeUsed);
+                _playerControls.SetSongData(_songData);
             }
         }
 

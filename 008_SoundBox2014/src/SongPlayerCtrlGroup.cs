@@ -19,7 +19,7 @@ namespace SoundBox2014
         public delegate void OnStopSongEvent(SongPlayerCtrlGroup ctrls);
 
         private readonly FrameworkElement _parent;
-        private readonly SongData _songData;
+        private SongData _songData;
         private readonly TextBox _textBox;
         private readonly Button _button;
         private readonly Grid _captionGrid;
@@ -95,6 +95,11 @@ namespace SoundBox2014
                 }
                 return false;
             }
+        }
+
+        public void SetSongData(SongData sd)
+        {
+            _songData = sd;
         }
 
         public SongPlayerCtrlGroups.WhichSong GetWhichSong()

@@ -18,7 +18,7 @@ public class SongPlayerCtrlGroups
     #region Member Variables
 
     private readonly FrameworkElement _parent;
-    private readonly SongData _songData;
+    private SongData _songData;
 
     private SongPlayerCtrlGroup _openingSong;
     private SongPlayerCtrlGroup _middleSong;
@@ -138,6 +138,18 @@ public class SongPlayerCtrlGroups
             OnPlaySong = OnPlaySongFromCtrl,
             OnStopSong = OnStopSongFromCtrl
         };
+    }
+
+    /// <summary>
+    /// Song data read again (after "Update songs") goes on to the three slots, so a newly
+    /// installed song number is known at once.
+    /// </summary>
+    public void SetSongData(SongData songData)
+    {
+        _songData = songData;
+        _openingSong.SetSongData(songData);
+        _middleSong.SetSongData(songData);
+        _closingSong.SetSongData(songData);
     }
 
     public void FocusOpeningSong()

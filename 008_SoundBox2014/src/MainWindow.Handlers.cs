@@ -266,7 +266,7 @@ namespace SoundBox2014
         /// </summary>
         private void StartRecording()
         {
-            if (_recorder == null || _recording && !_newTrackTransition || _closingApp)
+            if (_recorder == null || _closingApp)
                 return;
 
             try

@@ -112,7 +112,7 @@ namespace SoundBox2014.CDBurn
 				{
 					// The image stream is released before the recorder and format objects, and the
 					// disc is ejected whether the write succeeded, failed or was cancelled.
-					if (dataStream != null)
+					if (dataStream != null && Marshal.IsComObject(dataStream))
 					{
 						Marshal.FinalReleaseComObject(dataStream);
 					}
@@ -133,12 +133,12 @@ namespace SoundBox2014.CDBurn
 			}
 			finally
 			{
-				if (discRecorder != null)
+				if (discRecorder != null && Marshal.IsComObject(discRecorder))
 				{
 					Marshal.ReleaseComObject(discRecorder);
 				}
 
-				if (discFormatData != null)
+				if (discFormatData != null && Marshal.IsComObject(discFormatData))
 				{
 					Marshal.ReleaseComObject(discFormatData);
 				}
@@ -227,7 +227,7 @@ namespace SoundBox2014.CDBurn
 			}
 			finally
 			{
-				if (fileSystemImage != null)
+				if (fileSystemImage != null && Marshal.IsComObject(fileSystemImage))
 				{
 					Marshal.ReleaseComObject(fileSystemImage);
 				}
@@ -320,7 +320,7 @@ namespace SoundBox2014.CDBurn
 			}
 			finally
 			{
-				if (discMaster != null)
+				if (discMaster != null && Marshal.IsComObject(discMaster))
 				{
 					Marshal.ReleaseComObject(discMaster);
 				}
@@ -371,7 +371,7 @@ namespace SoundBox2014.CDBurn
 			}
 			finally
 			{
-				if (discMaster != null)
+				if (discMaster != null && Marshal.IsComObject(discMaster))
 				{
 					Marshal.ReleaseComObject(discMaster);
 				}
@@ -380,7 +380,7 @@ namespace SoundBox2014.CDBurn
 
 		public void Dispose()
 		{
-			if (_cdRecorder != null)
+			if (_cdRecorder != null && Marshal.IsComObject(_cdRecorder))
 			{
 				Marshal.ReleaseComObject(_cdRecorder);
 			}

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using IMAPI2.MediaItem;
 using SoundBox2014;
 using SoundBox2014.CDBurn;
 using SoundBox2014.Properties;
@@ -66,15 +70,45 @@ namespace SoundBox.Tests.Part008.Audio
         }
     }
 
-    public class BurnerTests
+    [Collection("PROCESS_SETTINGS")]
+    public class BurnerTests : IDisposable
     {
-        [Fact]
-        public void WithoutADiscWriterServiceNoVolumesAndNoRecorder()
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "sbburn_" + Guid.NewGuid().ToString("N"));
+
+        public BurnerTests() => Environment.SetEnvironmentVariable("SOUNDBOX_DISC_FOLDER", Path.Combine(_root, "disc"));
+
+        public void Dispose()
         {
-            Assert.Empty(Burner.GetCDWriterVolumes());
-            using var burner = new Burner("E:\\");
-            Assert.False(burner.Supported);
-            Assert.False(burner.Burning);
+            Environment.SetEnvironmentVariable("SOUNDBOX_DISC_FOLDER", null);
+            Directory.Delete(_root, true);
+        }
+
+        [Fact]
+        public void BurnsTheChosenRecordingsOnTheRecorderOfTheChosenVolume()
+        {
+            var volume = Assert.Single(Burner.GetCDWriterVolumes());
+            using (var other = new Burner("E:\\"))
+                Assert.False(other.Supported);
+
+            var rec = Directory.CreateDirectory(Path.Combine(_root, "rec")).FullName;
+            var names = new[] { "2014-06-01 10-00-00.mp3", "2014-06-01 11-00-00.mp3" };
+            foreach (var name in names)
+                File.WriteAllText(Path.Combine(rec, name), name);
+
+            BurnData progress = null;
+            var result = new TaskCompletionSource<int>();
+            using var burner = new Burner(volume) { OnProgress = bd => progress = bd, OnCompleted = r => result.SetResult(r) };
+            Assert.True(burner.Supported);
+            burner.Burn(names.Select(n => (IMediaItem)new FileItem(Path.Combine(rec, n))).ToList(), false);
+
+            Assert.True(result.Task.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(0, result.Task.Result);
+            Assert.Equal(names, Directory.GetFiles(volume).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(names[1], File.ReadAllText(Path.Combine(volume, names[1])));
+            // The progress record is shared; once the write is done it holds the write's last figures.
+            Assert.True(SpinWait.SpinUntil(() => progress != null, 5000));
+            Assert.Equal(BURN_MEDIA_TASK.BURN_MEDIA_TASK_WRITING, progress.task);
+            Assert.Equal(progress.sectorCount, progress.lastWrittenLba - progress.startLba);
         }
     }
 }

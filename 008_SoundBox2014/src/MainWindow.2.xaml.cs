@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -394,6 +395,7 @@ namespace SoundBox2014
 			var mediaItemImage = new FrameworkElementFactory(typeof(Image));
 			mediaItemImage.AddHandler(FrameworkElement.ToolTipOpeningEvent, new ToolTipEventHandler(MediaImageTooltipOpening));
 			LbMediaItems.ItemTemplate = new DataTemplate { VisualTree = mediaItemImage };
+			LbMediaItems.ItemTemplate.VisualTree = MediaItemRow(mediaItemImage);
 
 			HomeTimerStart.Click += HomeTimerStart_Click;
 			HomeTimerStop.Click += HomeTimerStop_Click;
@@ -542,6 +544,38 @@ namespace SoundBox2014
 			tab.Header = header;
 			tab.Content = content;
 			tabControl.Items.Add(tab);
+		}
+
+		/// <summary>
+		/// A media list row: the colour bar of the item's meeting part, its picture (whose tooltip
+		/// MediaImageTooltipOpening fills in), and its name over its subtitle.
+		/// </summary>
+		private static FrameworkElementFactory MediaItemRow(FrameworkElementFactory picture)
+		{
+			var colorBar = new FrameworkElementFactory(typeof(Border));
+			colorBar.SetValue(FrameworkElement.WidthProperty, 6.0);
+			colorBar.SetBinding(Border.BackgroundProperty, new Binding("ColorBarBrush"));
+			picture.SetValue(FrameworkElement.WidthProperty, 64.0);
+			picture.SetValue(FrameworkElement.HeightProperty, 40.0);
+			picture.SetValue(FrameworkElement.MarginProperty, new Thickness(4, 2, 6, 2));
+			// Video thumbnails come from ffmpeg, so the pictures are read off the UI thread.
+			picture.SetBinding(Image.SourceProperty, new Binding("Thumbnail") { IsAsync = true });
+			picture.SetBinding(FrameworkElement.ToolTipProperty, new Binding("Name"));
+			var name = new FrameworkElementFactory(typeof(TextBlock));
+			name.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+			name.SetValue(TextBlock.FontWeightProperty, FontWeights.Bold);
+			var subtitle = new FrameworkElementFactory(typeof(TextBlock));
+			subtitle.SetBinding(TextBlock.TextProperty, new Binding("Subtitle"));
+			var text = new FrameworkElementFactory(typeof(StackPanel));
+			text.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
+			text.AppendChild(name);
+			text.AppendChild(subtitle);
+			var row = new FrameworkElementFactory(typeof(StackPanel));
+			row.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+			row.AppendChild(colorBar);
+			row.AppendChild(picture);
+			row.AppendChild(text);
+			return row;
 		}
 
 		private static Image PictureOf(System.Drawing.Bitmap bmp)

@@ -1055,14 +1055,27 @@ namespace SoundBox2014
         }
 
         /// <summary>
-        /// The media items' tooltips show only when the option asks for them.
+        /// A media item's picture has a tooltip only when the item can show one (the option is on
+        /// and it is an image or a video): the picture at the monitor's shape, zoomed about its
+        /// centre as the item is adjusted for the target monitor.
         /// </summary>
         private void MediaImageTooltipOpening(object sender, ToolTipEventArgs e)
         {
-            if (!ApplicationOptions.Instance.MediaGeneral.ItemTooltips)
+            var picture = (FrameworkElement)sender;
+            var item = picture.DataContext as MediaListItem;
+            if (item == null || !item.CanShowTooltip)
             {
                 e.Handled = true;
+                return;
             }
+            var zoom = item.TooltipImageZoom;
+            var image = new Image
+            {
+                Source = item.Thumbnail,
+                RenderTransformOrigin = item.TooltipCentrePos,
+                RenderTransform = new ScaleTransform(zoom, zoom)
+            };
+            picture.ToolTip = new Border { Width = item.TooltipWidth, Height = item.TooltipHeight, ClipToBounds = true, Child = image };
         }
 
         #endregion

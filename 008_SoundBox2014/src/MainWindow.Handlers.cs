@@ -788,7 +788,7 @@ namespace SoundBox2014
         /// <summary>
         /// Fetches the meetings feed of the media language and downloads, in the background, the
         /// media of today's and later meetings into their media calendar folders (one folder per
-        /// slideshow). Files already there are not fetched again.
+        /// slideshow for its images, videos beside them). Files already there are not fetched again.
         /// </summary>
         private void MediaDownloadsBtnClick(object sender, RoutedEventArgs e)
         {
@@ -837,7 +837,12 @@ namespace SoundBox2014
                         string slideshowFolder = Downloader.GetLocalSlideshowPath(slideshow.Title, folder);
                         foreach (var item in slideshow.Items)
                         {
-                            downloader.Add(item.Url, Downloader.GetLocalMediaItemPath(item.Url, item.Title, slideshowFolder));
+                            // A slideshow's folder holds its images; its videos go into the meeting's
+                            // folder, as dropped videos do, where the video page lists them.
+                            string itemPath = Downloader.GetLocalMediaItemPath(item.Url, item.Title, slideshowFolder);
+                            if (MediaPlayBackFiles.GetSupportedVideoExtensions().Contains(Path.GetExtension(itemPath), StringComparer.OrdinalIgnoreCase))
+                                itemPath = Downloader.GetLocalMediaItemPath(item.Url, item.Title, folder);
+                            downloader.Add(item.Url, itemPath);
                         }
                     }
                 }

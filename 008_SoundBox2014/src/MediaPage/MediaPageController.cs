@@ -559,8 +559,15 @@ namespace SoundBox2014.MediaPage
                     PlayVideo(path);
                     break;
                 case MediaFileType.Url:
+                case MediaFileType.Pdf:
+                    // A PDF is a document for the browser, not an image; its page count shows beside its title.
+                    if (_currentType == MediaFileType.Pdf)
+                    {
+                        _controls.Label2.Text = CreateListItem(path).Subtitle;
+                        _controls.Label2.Visibility = Visibility.Visible;
+                    }
                     PresentationWindow.SwitchToBrowser();
-                    PresentationWindow.BrowserNavigate(new InternetShortcutManaged(path).Url.ToString());
+                    PresentationWindow.BrowserNavigate(_currentType == MediaFileType.Pdf ? new Uri(path).AbsoluteUri : new InternetShortcutManaged(path).Url.ToString());
                     BrowserState = MediaPageMediaState.Showing;
                     _eventNotifier?.NotifyOpenBrowser();
                     break;

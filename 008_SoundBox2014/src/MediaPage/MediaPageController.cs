@@ -630,6 +630,11 @@ namespace SoundBox2014.MediaPage
                 {
                     VideoSongStartEvent?.Invoke(this, EventArgs.Empty);
                 }
+                else if (_currentType == MediaFileType.Video)
+                {
+                    // A song's video is timed as the song; other videos go to the timing report's videos.
+                    LocalDataStore.LocalDataStore.InsertVideoStart(GetTitle(_currentFile));
+                }
             }, fadeBackground: true, adjustPosForSongVideo: _playingSongVideo);
             if (_currentType == MediaFileType.Audio)
                 _eventNotifier?.NotifyStartAudio();
@@ -658,6 +663,8 @@ namespace SoundBox2014.MediaPage
         {
             _positionTimer.Stop();
             PresentationWindow.UnloadVideoFile();
+            // Ends the video InsertVideoStart began; with none running it records nothing.
+            LocalDataStore.LocalDataStore.InsertVideoStop();
             if (_currentType == MediaFileType.Audio)
                 _eventNotifier?.NotifyStopAudio();
             else

@@ -33,6 +33,8 @@ namespace SoundBox.Tests.Part008.Timers
             Store.InsertPlannedMeetingEnd(DateTime.Now.AddMinutes(plannedEndMinsFromNow));
             Store.InsertSongStart("Song 12");
             Store.InsertSongStop();
+            Store.InsertVideoStart("Video 1");
+            Store.InsertVideoStop();
             Store.InsertTimerStart("Talk", true, TimeSpan.FromMinutes(5), TimeSpan.FromMinutes(4));
             Store.InsertTimerStop();
             Store.InsertActualMeetingEnd();
@@ -50,6 +52,10 @@ namespace SoundBox.Tests.Part008.Timers
             Assert.Equal(("Talk", true, TimeSpan.FromMinutes(4)), (part.Description, part.IsStudentTalk, part.AdaptedDuration));
             Assert.NotNull(part.End);
             Assert.Equal("Song 12", stored.Songs.Single().Description);
+            // The media page's videos, as the report's Videos section lists them.
+            var video = stored.Videos.Single();
+            Assert.Equal("Video 1", video.Description);
+            Assert.NotNull(video.End);
             Assert.InRange(stored.GetMeetingOvertime().TotalMinutes, -3.1, -2.9);
 
             // The program started with /timingFolder writes its reports there, by year.

@@ -789,7 +789,7 @@ namespace SoundBox2014
         /// <summary>
         /// Fetches the meetings feed of the media language and downloads, in the background, the
         /// media of today's and later meetings into their media calendar folders (one folder per
-        /// slideshow). Files already there are not fetched again.
+        /// slideshow for its images, videos beside them). Files already there are not fetched again.
         /// </summary>
         private void MediaDownloadsBtnClick(object sender, RoutedEventArgs e)
         {
@@ -838,7 +838,12 @@ namespace SoundBox2014
                         string slideshowFolder = Downloader.GetLocalSlideshowPath(slideshow.Title, folder);
                         foreach (var item in slideshow.Items)
                         {
-                            downloader.Add(item.Url, Downloader.GetLocalMediaItemPath(item.Url, item.Title, slideshowFolder));
+                            // A slideshow's folder holds its images; its videos go into the meeting's
+                            // folder, as dropped videos do, where the video page lists them.
+                            string itemPath = Downloader.GetLocalMediaItemPath(item.Url, item.Title, slideshowFolder);
+                            if (MediaPlayBackFiles.GetSupportedVideoExtensions().Contains(Path.GetExtension(itemPath), StringComparer.OrdinalIgnoreCase))
+                                itemPath = Downloader.GetLocalMediaItemPath(item.Url, item.Title, folder);
+                            downloader.Add(item.Url, itemPath);
                         }
                     }
                 }
@@ -1056,14 +1061,27 @@ namespace SoundBox2014
         }
 
         /// <summary>
-        /// The media items' tooltips show only when the option asks for them.
+        /// A media item's picture has a tooltip only when the item can show one (the option is on
+        /// and it is an image or a video): the picture at the monitor's shape, zoomed about its
+        /// centre as the item is adjusted for the target monitor.
         /// </summary>
         private void MediaImageTooltipOpening(object sender, ToolTipEventArgs e)
         {
-            if (!ApplicationOptions.Instance.MediaGeneral.ItemTooltips)
+            var picture = (FrameworkElement)sender;
+            var item = picture.DataContext as MediaListItem;
+            if (item == null || !item.CanShowTooltip)
             {
                 e.Handled = true;
+                return;
             }
+            var zoom = item.TooltipImageZoom;
+            var image = new Image
+            {
+                Source = item.Thumbnail,
+                RenderTransformOrigin = item.TooltipCentrePos,
+                RenderTransform = new ScaleTransform(zoom, zoom)
+            };
+            picture.ToolTip = new Border { Width = item.TooltipWidth, Height = item.TooltipHeight, ClipToBounds = true, Child = image };
         }
 
         #endregion

@@ -559,8 +559,15 @@ namespace SoundBox2014.MediaPage
                     PlayVideo(path);
                     break;
                 case MediaFileType.Url:
+                case MediaFileType.Pdf:
+                    // A PDF is a document for the browser, not an image; its page count shows beside its title.
+                    if (_currentType == MediaFileType.Pdf)
+                    {
+                        _controls.Label2.Text = CreateListItem(path).Subtitle;
+                        _controls.Label2.Visibility = Visibility.Visible;
+                    }
                     PresentationWindow.SwitchToBrowser();
-                    PresentationWindow.BrowserNavigate(new InternetShortcutManaged(path).Url.ToString());
+                    PresentationWindow.BrowserNavigate(_currentType == MediaFileType.Pdf ? new Uri(path).AbsoluteUri : new InternetShortcutManaged(path).Url.ToString());
                     BrowserState = MediaPageMediaState.Showing;
                     _eventNotifier?.NotifyOpenBrowser();
                     break;
@@ -623,6 +630,11 @@ namespace SoundBox2014.MediaPage
                 {
                     VideoSongStartEvent?.Invoke(this, EventArgs.Empty);
                 }
+                else if (_currentType == MediaFileType.Video)
+                {
+                    // A song's video is timed as the song; other videos go to the timing report's videos.
+                    LocalDataStore.LocalDataStore.InsertVideoStart(GetTitle(_currentFile));
+                }
             }, fadeBackground: true, adjustPosForSongVideo: _playingSongVideo);
             if (_currentType == MediaFileType.Audio)
                 _eventNotifier?.NotifyStartAudio();
@@ -651,6 +663,8 @@ namespace SoundBox2014.MediaPage
         {
             _positionTimer.Stop();
             PresentationWindow.UnloadVideoFile();
+            // Ends the video InsertVideoStart began; with none running it records nothing.
+            LocalDataStore.LocalDataStore.InsertVideoStop();
             if (_currentType == MediaFileType.Audio)
                 _eventNotifier?.NotifyStopAudio();
             else

@@ -90,7 +90,7 @@ namespace SoundBox.CustomCultures
         {
             // Matching is case-insensitive through lower-casing; a name not in this switch is
             // silently ignored and nothing is registered. A null name throws here.
-            switch (cultureName.ToLower())
+            switch (cultureName.ToLowerInvariant())
             {
                 case "ht":
                     CreateCultureHaitianNeutral();
@@ -212,18 +212,15 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureHaitianNeutral()
         {
-            // Each neutral builder follows the same pattern: start from the current culture and
-            // region, then override the names. Fields not overridden, such as calendar and number
-            // formats, come from whatever the machine's current culture is.
-            var cib = new CultureAndRegionInfoBuilder("ht", CultureAndRegionModifiers.None);
+            // Each neutral builder follows the same pattern: start from the current culture, then
+            // override the names; a neutral culture carries no region data. Fields not overridden,
+            // such as calendar and number formats, come from whatever the machine's current
+            // culture is.
+            var cib = new CultureAndRegionInfoBuilder("ht", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             // A neutral culture hangs directly under the invariant culture, so resource fallback
             // goes straight from this language to invariant.
@@ -297,15 +294,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureSamoanNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("sm", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("sm", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -378,15 +371,11 @@ namespace SoundBox.CustomCultures
             // The code has three letters, so both the two-letter and three-letter ISO language
             // names below are set to the same value; the other three-letter neutral cultures do
             // the same.
-            var cib = new CultureAndRegionInfoBuilder("gaa", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("gaa", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -411,15 +400,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureNortherKurdishNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("kmr", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("kmr", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -444,15 +429,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureIlokoNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("ilo", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("ilo", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -477,15 +458,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureTwiNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("twi", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("twi", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -510,15 +487,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureEweNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("ewe", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("ewe", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -543,15 +516,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureHiligaynonNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("hil", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("hil", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -576,15 +545,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCultureJavaneseNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("jv", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("jv", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 
@@ -609,15 +574,11 @@ namespace SoundBox.CustomCultures
         /// </summary>
         private static void CreateCulturePangasinanNeutral()
         {
-            var cib = new CultureAndRegionInfoBuilder("pag", CultureAndRegionModifiers.None);
+            var cib = new CultureAndRegionInfoBuilder("pag", CultureAndRegionModifiers.Neutral);
 
             // Populate the culture and region definition with data from an
             // existing culture.
             cib.LoadDataFromCultureInfo(CultureInfo.CurrentCulture);
-
-            // Replace the culture's copy of region definition with data
-            // from an existing copy.
-            cib.LoadDataFromRegionInfo(RegionInfo.CurrentRegion);
 
             cib.Parent = CultureInfo.InvariantCulture;
 

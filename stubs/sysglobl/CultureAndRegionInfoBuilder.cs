@@ -9,7 +9,8 @@ namespace System.Globalization
 {
     public enum CultureAndRegionModifiers
     {
-        None = 0
+        None = 0,
+        Neutral = 1
     }
 
     public sealed class CultureAndRegionInfoBuilder
@@ -18,10 +19,12 @@ namespace System.Globalization
             new Dictionary<string, CultureAndRegionInfoBuilder>(StringComparer.OrdinalIgnoreCase);
 
         private readonly string _cultureName;
+        private readonly CultureAndRegionModifiers _flags;
 
         public CultureAndRegionInfoBuilder(string cultureName, CultureAndRegionModifiers flags)
         {
             _cultureName = cultureName;
+            _flags = flags;
         }
 
         public CultureInfo Parent { get; set; }
@@ -49,6 +52,8 @@ namespace System.Globalization
 
         public void LoadDataFromRegionInfo(RegionInfo region)
         {
+            if ((_flags & CultureAndRegionModifiers.Neutral) != 0)
+                throw new NotSupportedException("A neutral culture has no country/region data.");
             GeoId = region.GeoId;
             RegionEnglishName = region.EnglishName;
             RegionNativeName = region.NativeName;

@@ -15,6 +15,7 @@ namespace SoundBox.Lyrics
     {
         private readonly string _lyricsFolder;
         private const string FILE_EXT = ".sblyric";
+        private readonly object _writeLock = new object();
 
         public Lyrics(string lyricsFolder)
         {
@@ -85,7 +86,9 @@ namespace SoundBox.Lyrics
                             var songNum = keyValuePair.Key;
                             IEnumerable<string> lyrics = keyValuePair.Value;
 
-                            File.WriteAllLines(GetFullFilePath(songNum), lyrics);
+                            // One write at a time, so two books never write the same file at once.
+                            lock (_writeLock)
+                                File.WriteAllLines(GetFullFilePath(songNum), lyrics);
                         }
                     }
                 }

@@ -32,7 +32,16 @@ namespace SoundBox.Lyrics.EPubStyles
             _epubFileName = epubFile;
             // The stream is owned by the ZipArchive and closed when it is disposed.
             var fileStream = File.Open(epubFile, FileMode.Open, FileAccess.Read);
-            _zip = new ZipArchive(fileStream, ZipArchiveMode.Read);
+            try
+            {
+                _zip = new ZipArchive(fileStream, ZipArchiveMode.Read);
+            }
+            catch
+            {
+                // Not a zip archive: no ZipArchive owns the stream, so it is closed here.
+                fileStream.Dispose();
+                throw;
+            }
         }
 
         private IEnumerable<ItemMapEntry> GetAllDocs()
@@ -227,7 +236,7 @@ namespace SoundBox.Lyrics.EPubStyles
                 var manifest = xDoc.Descendants(ns + "manifest").FirstOrDefault();
                 if (manifest != null)
                 {
-                    var contentParent = Path.GetDirectoryName(contentFile);
+                    var contentParent = Path.GetDirectoryName(contentFile).Replace('\\', '/');
                     var itemSet = manifest.Descendants(ns + "item")
                         .Select(item => item).ToArray();
                     foreach (var item in itemSet)
@@ -241,9 +250,9 @@ namespace SoundBox.Lyrics.EPubStyles
                                 var extractedPath = Path.GetFileNameWithoutExtension(hrefValue);
                                 if (IsSongDoc(extractedPath))
                                 {
-                                    // Hrefs are relative to the package file's folder; zip entry
-                                    // names use forward slashes.
-                                    var fullPath = contentParent + "/" + hrefValue;
+                                    // Hrefs are relative to the package file's folder (none when
+                                    // it lies at the root); zip entry names use forward slashes.
+                                    var fullPath = (contentParent.Length == 0 ? "" : contentParent + "/") + hrefValue;
                                     var id = item.Attribute("id");
                                     var mediaType = item.Attribute("media-type");
                                     if (id != null && mediaType != null)

@@ -43,6 +43,17 @@ namespace SoundBox.Tests.Part005
             Assert.Equal(new[] { "2 Another", "", "Only line" }, songs[2]);
         }
 
+        [Fact]
+        public void ExtractSongLyrics_ReadsAPackageFileAtTheArchiveRoot()
+        {
+            var path = Path.Combine(_folder, "root.epub");
+            File.WriteAllBytes(path, TestEpub.Build(new Dictionary<string, string> { ["1102014001.xhtml"] = TestEpub.Xhtml("1 Song", PGroup("<p class=\"sl\">1 Sing</p>")) }, ""));
+
+            using var doc = EpubDoc.CreateInstance(path, 1);
+
+            Assert.Equal(new[] { "1 Song", "", "Sing" }, doc.ExtractSongLyrics()[1]);
+        }
+
         public static IEnumerable<object[]> Styles => new[]
         {
             new object[] { 1, "1 Song", PGroup("<p class=\"sl\">1 Sing</p><p>loud</p><div class=\"chorus\"><p>(Chorus)</p><p>Praise</p></div>"), "1 Song||Sing|   loud||Praise" },

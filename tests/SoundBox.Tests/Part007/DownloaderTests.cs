@@ -104,6 +104,30 @@ namespace SoundBox.Tests.Part007
         }
 
         [Fact]
+        public void DownloadReturnsOnAThreadWithASynchronizationContext()
+        {
+            var thread = new Thread(() =>
+            {
+                // Like a UI thread blocked in Download: what is posted to it never runs.
+                SynchronizationContext.SetSynchronizationContext(new HeldContext());
+                using (var downloader = new Downloader())
+                {
+                    downloader.Add(_base + "a.bin", Local("a.bin"));
+                    downloader.Download();
+                }
+            }) { IsBackground = true };
+            thread.Start();
+
+            Assert.True(thread.Join(10000));
+            Assert.Equal("content of a.bin", File.ReadAllText(Local("a.bin")));
+        }
+
+        private sealed class HeldContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { }
+        }
+
+        [Fact]
         public void CancelledDownloadLeavesNoFileAndStopsTheQueue()
         {
             bool all = false;

@@ -211,7 +211,8 @@ namespace SoundBox.MediaJuice.Download
             _doneItemEvent.Reset();
             // Clears a cancel from an earlier run, so a Downloader can run its queue again.
             _cancelled = false;
-            // The loop runs on a pool thread because it blocks on the event between items.
+            // The loop runs on a pool thread because it blocks on the event between items; the
+            // await does not come back to the caller's context, so Download can block a UI thread.
             await Task.Factory.StartNew(() =>
             {
                 foreach (UriAndLocalPath itemToDownload in _itemsToDownload)
@@ -232,7 +233,7 @@ namespace SoundBox.MediaJuice.Download
                 }
                 // Raised on cancel as well as after a full run.
                 OnAllDownloaded();
-            });
+            }).ConfigureAwait(false);
         }
 
         private void CheckIfShouldCancel(UriAndLocalPath item)
@@ -315,15 +316,24 @@ namespace SoundBox.MediaJuice.Download
                     if (fileEventArgs.TotalBytes == fileLength)
                     {
                         _log.Debug("Successful download: " + localTempPath);
-                        // Rename to final filename
-                        File.Move(localTempPath, fileEventArgs.LocalPath);
-                        _log.Debug("Renamed: " + fileEventArgs.LocalPath);
-
-                        info = new FileInfo(fileEventArgs.LocalPath);
-                        if (info.Length != fileLength)
+                        // Rename to final filename; a final file that appeared or is locked
+                        // meanwhile leaves the temp file and counts as an error.
+                        try
                         {
-                            _log.Error("Problem during rename operation. Deleting file: " + fileEventArgs.LocalPath);
-                            File.Delete(fileEventArgs.LocalPath);
+                            File.Move(localTempPath, fileEventArgs.LocalPath);
+                            _log.Debug("Renamed: " + fileEventArgs.LocalPath);
+
+                            info = new FileInfo(fileEventArgs.LocalPath);
+                            if (info.Length != fileLength)
+                            {
+                                _log.Error("Problem during rename operation. Deleting file: " + fileEventArgs.LocalPath);
+                                File.Delete(fileEventArgs.LocalPath);
+                            }
+                        }
+                        catch (IOException ex)
+                        {
+                            _log.Error(ex);
+                            fileEventArgs.ErrorCondition = true;
                         }
                     }
                     else
@@ -397,6 +407,7 @@ namespace SoundBox.MediaJuice.Download
             _webClient.DownloadFileCompleted -= DownloadCompleted;
             _webClient.DownloadProgressChanged -= DownloadProgress;
             _webClient.Dispose();
+            _doneItemEvent.Dispose();
         }
 
         private void OnShouldContinue(ShouldContinueEventArgs e)

@@ -222,7 +222,7 @@ namespace SoundBox.Lyrics2017.Display
                     _timer.Start();
                 }
             }
-            else
+            else if (!_shouldStop)
             {
                 _timer.Interval = 500;
                 _timer.Start();   // try again in a bit

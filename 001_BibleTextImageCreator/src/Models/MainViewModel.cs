@@ -170,6 +170,7 @@ namespace BibleTextImageCreator.Models
             if (IsDisplayingImage)
             {
                 _sbWindow.Close();
+                OnPropertyChanged("IsDisplayingImage");
                 return;
             }
     
@@ -181,6 +182,7 @@ namespace BibleTextImageCreator.Models
             {
                 InitSbWindow(rect, !primaryMonitor);
                 _sbWindow.Show();
+                OnPropertyChanged("IsDisplayingImage");
                 DisplayInSbWindow();
                 // Gives keyboard focus back to the main window after showing the display.
                 Application.Current.MainWindow.Focus();

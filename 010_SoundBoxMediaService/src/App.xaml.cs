@@ -24,6 +24,7 @@ namespace SoundBoxMediaService
 		}
 
 		private Mutex _mutex;
+		private string _invalidLang;
 
 		void SetHardwareRenderMode()
 		{
@@ -38,7 +39,7 @@ namespace SoundBoxMediaService
 			if (lang == null)
 			{
 				var args = Environment.GetCommandLineArgs();
-				if (args.Length > 1)
+				if (args.Length > 1 && args[1].Length > 0)
 				{
 					// A first argument not starting with '-' or '/' is taken as the language code.
 					switch (args[1][0])
@@ -64,7 +65,8 @@ namespace SoundBoxMediaService
 				}
 				catch (System.Globalization.CultureNotFoundException)
 				{
-					_log.Error("Language code not valid: " + lang);
+					// Logged in Startup: log4net is not configured yet.
+					_invalidLang = lang;
 				}
 			}
 			// With no valid language, the UI language follows the regional formatting culture.
@@ -88,6 +90,8 @@ namespace SoundBoxMediaService
 			}
 
 			log4net.Config.XmlConfigurator.Configure();
+			if (_invalidLang != null)
+				_log.Error("Language code not valid: " + _invalidLang);
 
 			_log.InfoFormat("Args: {0}", string.Join(" ", e.Args));
 			Application.Current.DispatcherUnhandledException += CurrentDispatcherUnhandledException;

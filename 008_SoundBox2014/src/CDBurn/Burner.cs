@@ -272,10 +272,10 @@ namespace SoundBox2014.CDBurn
 
 		public void Burn(List<IMediaItem> files, bool closeCD)
 		{
-			// Set before the busy check, so a call made while a burn is running still changes the
-			// close-media flag of that burn, which reads it on the worker thread.
-			_forceMediaClosed = closeCD;
+			// A call made while a burn is running returns before it can change the close-media
+			// flag of that burn, which reads it on the worker thread.
 			if (_burning) return;
+			_forceMediaClosed = closeCD;
 
 			_filesToBurn = files;
 			_burning = true;

@@ -189,7 +189,7 @@ namespace SoundBox2014.CDBurn
 				fileSystemImage.FileSystemsToCreate = FsiFileSystems.FsiFileSystemISO9660 | FsiFileSystems.FsiFileSystemJoliet;
 
 				// Volume name comes from the current local date with this custom format string.
-				fileSystemImage.VolumeName = DateTime.Now.ToString(@"yyyy_MMN_dd");
+				fileSystemImage.VolumeName = DateTime.Now.ToString(@"yyyy_MM_dd");
 				fileSystemImage.Update += fileSystemImage_Update;
 
 				if (multisessionInterfaces != null)

@@ -110,7 +110,7 @@ namespace SoundBox2014.Countdown
                 else
                 {
                     // At expiry the dial is reset to angle 0 with the ball at the top. The text is
-                    // forced to 0:00 only in dial mode.
+                    // forced to 0:00 in both modes.
                     if (_showDial)
                     {
                         var pie = PieSlice.Get(0, _centrePoint, _innerCircleRadius, _outerCircleRadius);
@@ -118,8 +118,8 @@ namespace SoundBox2014.Countdown
                         var pos = SecondsBall.GetPos(_centrePoint, 0, _secondsBall.Width / 2, _innerCircleRadius);
                         Canvas.SetLeft(_secondsBall, pos.X);
                         Canvas.SetTop(_secondsBall, pos.Y);
-                        _time.Text = GetTimeText(0);
                     }
+                    _time.Text = GetTimeText(0);
                     // The timer is not restarted on this path, so this fires once per run.
                     OnTimeUpEvent();
                 }

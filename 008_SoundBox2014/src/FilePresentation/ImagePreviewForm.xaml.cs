@@ -80,9 +80,9 @@ namespace SoundBox2014.FilePresentation
                 TheZoomPanel.Width *= 0.95;
             }
 
-            // Grows in 5% steps while there is room in both directions, so the panel ends near the
-            // largest size that fits.
-            while (TheZoomPanel.Height < allowDisplaysHeight && TheZoomPanel.Width < TheCanvas.ActualWidth)
+            // Grows in 5% steps while the grown panel still fits in both directions, so the panel
+            // ends near the largest size that fits.
+            while (TheZoomPanel.Height * 1.05 <= allowDisplaysHeight && TheZoomPanel.Width * 1.05 <= TheCanvas.ActualWidth)
             {
                 TheZoomPanel.Height *= 1.05;
                 TheZoomPanel.Width *= 1.05;

@@ -282,9 +282,13 @@ namespace SoundBox2014.FolderManagement
             var root = GetMediaCalendarFolder(congName);
             if (Directory.Exists(root))
             {
-                // Only folders of the date's own year are searched, so a week that crosses a year
-                // boundary loses the days that fall in the other year.
+                // The folder of the date's own year is searched, and that of the previous year when
+                // the week began there.
                 folderList.AddRange(GetAutoFoldersFromYearFolder(Path.Combine(root, mediaCalendarDate.Year.ToString()), prevMonday, mediaCalendarDate));
+                if (prevMonday.Year != mediaCalendarDate.Year)
+                {
+                    folderList.AddRange(GetAutoFoldersFromYearFolder(Path.Combine(root, prevMonday.Year.ToString()), prevMonday, mediaCalendarDate));
+                }
             }
             return folderList;
         }

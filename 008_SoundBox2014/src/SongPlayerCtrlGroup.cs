@@ -206,6 +206,7 @@ namespace SoundBox2014
                 }
                 else
                 {
+                    _songChangeTimer.Enabled = false;
                     _captionGrid.Visibility = Visibility.Collapsed;
                     _progressBar.Visibility = Visibility.Collapsed;
                 }

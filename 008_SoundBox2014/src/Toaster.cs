@@ -26,9 +26,9 @@ namespace SoundBox2014
 
         private void SetLocation()
         {
-            // The screen is picked from the parent's WPF bounds, which are cast straight to
-            // integers.
-            Screen s = Screen.FromRectangle(new Rectangle((int)_parent.Left, (int)_parent.Top, (int)_parent.Width, (int)_parent.Height));
+            // The screen is picked from the parent's window handle, so display scaling does not
+            // matter.
+            Screen s = Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(_parent).Handle);
             PresentationSource ps = PresentationSource.FromVisual(_parent);
 
             // WorkingArea is in device pixels; dividing by the device transform converts to WPF

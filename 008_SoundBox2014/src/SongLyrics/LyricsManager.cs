@@ -381,8 +381,9 @@ namespace SoundBox2014.SongLyrics
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SoundBoxEventLog.WriteEventLogError(ex.ToString());
                 result.Clear();
             }
 

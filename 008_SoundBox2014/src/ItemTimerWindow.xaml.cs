@@ -616,10 +616,10 @@ namespace SoundBox2014
                     });
 
                     // The VisualBrush binds to DataContext.Content, so the presentation window is
-                    // assigned two seconds later on the UI thread.
+                    // assigned two seconds later on the UI thread, unless the media was hidden since.
                     Task.Delay(2000).ContinueWith(task =>
                     {
-                        Dispatcher.Invoke(() => DataContext = mediaPageController.PresentationWindow);
+                        Dispatcher.Invoke(() => { if (_showingMedia) DataContext = mediaPageController.PresentationWindow; });
                     });
                 }
             }

@@ -897,14 +897,12 @@ namespace SoundBox2014
 
             foreach (string cong in ApplicationOptions.Instance.Congregations)
             {
-                // Names are trimmed for blank checks and duplicate checks, yet the untrimmed
-                // string is added. A name with padding can therefore appear again if it differs
-                // only by whitespace.
+                // Names are trimmed before the blank and duplicate checks, and added trimmed.
                 string congName = cong.Trim();
                 if (string.IsNullOrWhiteSpace(congName))
                     continue;
                 if (!congNames.Contains(congName))
-                    congNames.Add(cong);
+                    congNames.Add(congName);
             }
 
             return congNames;

@@ -505,6 +505,9 @@ namespace SoundBox2014
             Marshal.Copy(hFmt, bFmt, 0, Marshal.SizeOf(fmt));
             Marshal.StructureToPtr(data, hData, false);
             Marshal.Copy(hData, bData, 0, Marshal.SizeOf(data));
+            Marshal.FreeHGlobal(hHeader);
+            Marshal.FreeHGlobal(hFmt);
+            Marshal.FreeHGlobal(hData);
             
             _fileStream.Write(bHeader, 0, Marshal.SizeOf(header));
             _fileStream.Write(bFmt, 0, Marshal.SizeOf(fmt));

@@ -516,6 +516,7 @@ namespace SoundBox2014
 
         public void Dispose()
         {
+            _timer.Dispose();
             _fileStream?.Dispose();
 
             _mp3Encoder?.Dispose();

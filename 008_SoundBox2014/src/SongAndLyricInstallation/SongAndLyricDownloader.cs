@@ -134,7 +134,8 @@ namespace SoundBox2014.SongAndLyricInstallation
                 DownloadTracker track = (DownloadTracker)e.UserState;
 
                 // fix the total size since the server may not report the content length ahead of time
-                if (e.TotalBytesToReceive != track.BytesToDownload)
+                // (an unknown length, -1, leaves it)
+                if (e.TotalBytesToReceive >= 0 && e.TotalBytesToReceive != track.BytesToDownload)
                 {
                     long increaseBy = e.TotalBytesToReceive - track.BytesToDownload;
                     track.BytesToDownload = e.TotalBytesToReceive;

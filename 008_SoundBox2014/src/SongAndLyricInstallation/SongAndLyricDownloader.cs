@@ -215,9 +215,8 @@ namespace SoundBox2014.SongAndLyricInstallation
 
                 summary.FilesAttempted++;
 
-                // Once an error or cancellation has been seen, later files stop counting as
-                // completed, even if they succeeded.
-                if (!summary.Error && !summary.Cancelled)
+                // A file counts as completed when it finished with no error and no cancellation.
+                if (tracker.Value.Error == null && !tracker.Value.Cancelled)
                 {
                     summary.FilesCompleted++;
                 }

@@ -134,7 +134,8 @@ namespace SoundBox2014.SongAndLyricInstallation
                 DownloadTracker track = (DownloadTracker)e.UserState;
 
                 // fix the total size since the server may not report the content length ahead of time
-                if (e.TotalBytesToReceive != track.BytesToDownload)
+                // (an unknown length, -1, leaves it)
+                if (e.TotalBytesToReceive >= 0 && e.TotalBytesToReceive != track.BytesToDownload)
                 {
                     long increaseBy = e.TotalBytesToReceive - track.BytesToDownload;
                     track.BytesToDownload = e.TotalBytesToReceive;
@@ -214,9 +215,8 @@ namespace SoundBox2014.SongAndLyricInstallation
 
                 summary.FilesAttempted++;
 
-                // Once an error or cancellation has been seen, later files stop counting as
-                // completed, even if they succeeded.
-                if (!summary.Error && !summary.Cancelled)
+                // A file counts as completed when it finished with no error and no cancellation.
+                if (tracker.Value.Error == null && !tracker.Value.Cancelled)
                 {
                     summary.FilesCompleted++;
                 }

@@ -282,12 +282,16 @@ namespace SoundBox2014.FolderManagement
             var root = GetMediaCalendarFolder(congName);
             if (Directory.Exists(root))
             {
-                // The folder of the date's own year is searched, and that of the previous year when
-                // the week began there.
+                // The folder of the date's own year is searched, and that of the other year when
+                // the week began or ends there.
                 folderList.AddRange(GetAutoFoldersFromYearFolder(Path.Combine(root, mediaCalendarDate.Year.ToString()), prevMonday, mediaCalendarDate));
                 if (prevMonday.Year != mediaCalendarDate.Year)
                 {
                     folderList.AddRange(GetAutoFoldersFromYearFolder(Path.Combine(root, prevMonday.Year.ToString()), prevMonday, mediaCalendarDate));
+                }
+                if (prevMonday.AddDays(6).Year != mediaCalendarDate.Year)
+                {
+                    folderList.AddRange(GetAutoFoldersFromYearFolder(Path.Combine(root, prevMonday.AddDays(6).Year.ToString()), prevMonday, mediaCalendarDate));
                 }
             }
             return folderList;

@@ -306,8 +306,15 @@ namespace SoundBox2014.ClockServer
 								}
 								break;
 							case "background-music":
+								if (ApplicationOptions.Instance.RemoteFunctions.EnableApiMedia)
+								{
 									CheckApiCode(request);
 									HandleBackgroundMusicApi(apiVer, request, response);
+								}
+								else
+								{
+									throw new ClockServerException(ClockServerErrorCode.ApiNotEnabled);
+								}
 								break;
 							case "media-status":
 								if (ApplicationOptions.Instance.RemoteFunctions.EnableApiMedia)

@@ -205,9 +205,9 @@ namespace SoundBox2014
                     {
                         _content = TimerWindowContent.StudentCounsel;
 
-                        // The progress bar is faded in here only when the timer option has not
-                        // already shown it.
-                        if (ApplicationOptions.Instance.TimerWindow.DisplayTimerProgressBar == false)
+                        // The progress bar is faded in here only when it is not already
+                        // showing (collapsed, or faded out with the previous content).
+                        if (TimerProgress.Visibility != Visibility.Visible || TimerProgress.Opacity == 0)
                         {
                             FadeInProgressBar();
                         }

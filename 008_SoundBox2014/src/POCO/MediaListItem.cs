@@ -253,7 +253,7 @@ namespace SoundBox2014.POCO
         {
             // Compares Name, Subtitle and FullPath with ordinal, case-sensitive equality. Icon is
             // not part of the comparison.
-            return Name.Equals(rhs.Name) && Subtitle.Equals(rhs.Subtitle) && FullPath.Equals(rhs.FullPath);
+            return Name.Equals(rhs.Name) && string.Equals(Subtitle, rhs.Subtitle) && FullPath.Equals(rhs.FullPath);
         }
     }
 }

@@ -53,9 +53,10 @@ namespace SoundBox2014
                 fileCopier.OnProgress = this.OnCopyProgress;
                 fileCopier.OnCompleted = this.OnCopyCompleted;
 
-                fileCopier.Copy(this.GetFilesToCopy(), ApplicationOptions.Instance.Recording.CopyToMediaRoot);
+                fileCopier.Copy(_parent.Dispatcher.Invoke(this.GetFilesToCopy), ApplicationOptions.Instance.Recording.CopyToMediaRoot);
 
-            });
+            }).ContinueWith(t => this.OnCopyCompleted(_driveName, t.Exception.InnerException.Message),
+                            TaskContinuationOptions.OnlyOnFaulted);
         }
 
 

@@ -176,10 +176,18 @@ namespace SoundBox2014.SongAndLyricInstallation
                 // move the file in place
                 SafeDelete(track.LocalPath);
 
-                File.Move(track.TempLocalPath, track.LocalPath);
+                try
+                {
+                    File.Move(track.TempLocalPath, track.LocalPath);
 
-                // Recorded so that an unchanged remote file is not fetched again.
-                DownloadSignaturesFile.Add(track.Url, track.LocalPath, track.BytesToDownload, track.ETag);
+                    // Recorded so that an unchanged remote file is not fetched again.
+                    DownloadSignaturesFile.Add(track.Url, track.LocalPath, track.BytesToDownload, track.ETag);
+                }
+                catch (Exception ex)
+                {
+                    // The old local file could not be replaced (e.g. locked): the file failed.
+                    track.Error = ex;
+                }
             }
 
             track.Finished = true;

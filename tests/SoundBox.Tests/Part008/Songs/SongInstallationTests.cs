@@ -118,6 +118,19 @@ namespace SoundBox.Tests.Part008.Songs
         }
 
         [Fact]
+        public void Download_ThatCannotReplaceTheLocalFile_EndsWithAnError()
+        {
+            // A folder where the book goes can't be deleted, so the downloaded file can't move in.
+            var lyrics = Directory.CreateDirectory(Path.Combine(_songs, "Lyrics", "sn_E.epub", "x")).Parent.Parent.FullName;
+            var downloader = new SongAndLyricDownloader(_songs, lyrics, new CancellationTokenSource(20000).Token);
+            downloader.AddEpubFiles(new SongAndLyricArchiveFinder(new CultureInfo("en-GB")).GetOldSongBookLyricEpubs());
+
+            var summary = downloader.ExecuteDownload();
+            Assert.True(summary.Error);
+            Assert.Equal(0, summary.FilesCompleted);
+        }
+
+        [Fact]
         public void Unzip_TakesOnlyTheMp3s_Flat()
         {
             var zip = Path.Combine(_served, "jw.org", "iasnm_E.mp3.zip");

@@ -86,10 +86,12 @@ namespace SoundBox2014
             switch (_state)
             {
                 case TalkTimerState.Ready:
-                    _timeAllowed = TimeSpan.FromSeconds(secs);
-                    // Reset copies _originalTimeAllowed back into _timeAllowed, so the value set
-                    // just above is replaced when Ready.
+                    // Reset copies _originalTimeAllowed into _timeAllowed and shows it, so the
+                    // requested allowance stands in for the original during the call only.
+                    var originalTimeAllowed = _originalTimeAllowed;
+                    _originalTimeAllowed = TimeSpan.FromSeconds(secs);
                     Reset();
+                    _originalTimeAllowed = originalTimeAllowed;
                     break;
 
                 case TalkTimerState.Running:

@@ -78,6 +78,8 @@ namespace WMPLib
 
         public IWMPErrorItem this[int index] => _items[index];
 
+        public int errorCount => _items.Count;
+
         public void Add(string errorDescription) => _items.Add(new IWMPErrorItem(errorDescription));
 
         public void clearErrorQueue() => _items.Clear();

@@ -57,8 +57,9 @@ namespace SoundBox2014.VideoPlayers
             // in place.
             if (_loaded)
             {
+                // Read before close; a media error may leave the player's queue empty.
+                var err = new Exception(_player.Error.errorCount > 0 ? _player.Error[0].errorDescription : "The media could not be opened");
                 _player.close();
-                var err = new Exception(_player.Error[0].errorDescription);
                 VideoFailed?.Invoke(sender, err);
             }
         }

@@ -289,14 +289,19 @@ public sealed class SoundSystem : IDisposable
         }
 
         // Only a buffer-creation failure is retried in stereo; any other failure from this first
-        // init is ignored here.
-        if (_modSystem.init(32, INITFLAGS.NORMAL, IntPtr.Zero) == RESULT.ERR_OUTPUT_CREATEBUFFER)
+        // init is thrown.
+        var result = _modSystem.init(32, INITFLAGS.NORMAL, IntPtr.Zero);
+        if (result == RESULT.ERR_OUTPUT_CREATEBUFFER)
         {
             // Ok, the speaker mode selected isn't supported by this soundcard. 
             // Switch it back to stereo...
             SetSpeakerMode(SPEAKERMODE.STEREO);
             // ... and re-init.
             FModErrorCheck(_modSystem.init(32, INITFLAGS.NORMAL, IntPtr.Zero));
+        }
+        else
+        {
+            FModErrorCheck(result);
         }
     }
     /// <summary>

@@ -413,6 +413,10 @@ namespace SoundBox2014
                     result = false;
                 }
             }
+            else if (songNum == 0)
+            {
+                _textBox.Text = string.Empty;
+            }
             return result;
         }
 

@@ -48,6 +48,11 @@ namespace SoundBox2014
         private volatile bool _fadingIn;
         private volatile bool _fadingOut;
         private volatile int _fadeValue;
+        /// <summary>
+        /// Held while the fade value is stepped down or cut to zero, so a cut from another thread
+        /// cannot land between the step's check and its decrement.
+        /// </summary>
+        private readonly object _fadeLocker = new object();
         private DateTime _recordingDate;
         private readonly bool _rawWave;
         private readonly Mp3Encoder _mp3Encoder;
@@ -306,10 +311,13 @@ namespace SoundBox2014
             }
             else if (_fadingOut)
             {
-                if (_fadeValue != 0)
+                lock (_fadeLocker)
                 {
-                    --_fadeValue;
-                    FadeWav(buf, len);
+                    if (_fadeValue != 0)
+                    {
+                        --_fadeValue;
+                        FadeWav(buf, len);
+                    }
                 }
             }
 
@@ -419,7 +427,8 @@ namespace SoundBox2014
             _fadingOut = true;
 
             if (!fade)
-                _fadeValue = 0;
+                lock (_fadeLocker)
+                    _fadeValue = 0;
         }
 
         private void CreateFile(string fileName)

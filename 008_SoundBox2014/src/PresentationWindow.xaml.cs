@@ -520,7 +520,7 @@ namespace SoundBox2014
 
         public void HideCountdown()
         {
-            if (!IsLoaded)
+            if (!IsLoaded || _countdownCanvas == null)
             {
                 return;
             }

@@ -211,30 +211,43 @@ namespace SoundBox2014
             // tags need the file closed, and the move comes last so listeners get the final path.
             if (stop)
             {
-                if (_rawWave)
-                    WriteWavHeader(_dataLength);
-                else
-                    _mp3Encoder.Flush();
-
-                _fileStream.Close();
-
-                if (!_rawWave)
+                try
                 {
-                    _mp3Encoder.WriteHeader(_fileStream.Name);
-                    WriteMp3Tags();
-                    // Cleared so the next recording does not inherit this speaker or title.
-                    Tags.Clear();
+                    if (_rawWave)
+                        WriteWavHeader(_dataLength);
+                    else
+                        _mp3Encoder.Flush();
+
+                    _fileStream.Close();
+
+                    if (!_rawWave)
+                    {
+                        _mp3Encoder.WriteHeader(_fileStream.Name);
+                        WriteMp3Tags();
+                        // Cleared so the next recording does not inherit this speaker or title.
+                        Tags.Clear();
+                    }
+
+                    _fadingIn = false;
+                    _fadingOut = false;
+                    File.Move(_tempFileName, _finalFileName);
+
+                    if (OnFaded != null)
+                        OnFaded(false);
+
+                    if (OnRecordingFinished != null)
+                        OnRecordingFinished(_finalFileName, _recordingDate);
                 }
+                catch (Exception ex)
+                {
+                    // Finishing failed (the final name exists, or tagging failed): the file stays
+                    // temporary and listeners are told as on any other error.
+                    if (OnFaded != null)
+                        OnFaded(false);
 
-                _fadingIn = false;
-                _fadingOut = false;
-                File.Move(_tempFileName, _finalFileName);
-
-                if (OnFaded != null)
-                    OnFaded(false);
-
-                if (OnRecordingFinished != null)
-                    OnRecordingFinished(_finalFileName, _recordingDate);
+                    if (OnError != null)
+                        OnError(ex.Message);
+                }
             }
             else
             {

@@ -442,7 +442,7 @@ namespace SoundBox2014
                 }
 
                 // Removing the canvas leaves _lyricsCanvas set. The Create*Canvas methods then add
-                // it back without building new elements.
+                // it back without building new elements (scrolling after folio lyrics builds them).
                 MainGrid.Children.Remove(_lyricsCanvas);
 
                 if (reinstatingImage)
@@ -596,12 +596,16 @@ namespace SoundBox2014
 
         private void CreateLyricsCanvas()
         {
-            // The canvas is built only on first use. Calling RegisterName twice with the same name
-            // throws, and this null check keeps that from happening. Whichever of the two create
-            // methods runs first decides which elements the shared canvas holds.
-            if (_lyricsCanvas == null)
+            // The canvas is built only on first use, or anew when the folio canvas (no title
+            // label nor masks) came first. Calling RegisterName twice with the same name throws,
+            // so the folio block's name is freed first.
+            if (_lyricsTitleLabel == null)
             {
                 _log.Debug("Creating new lyrics canvas");
+                if (_lyricsBlock != null)
+                {
+                    UnregisterName(_lyricsBlock.Name);
+                }
                 _lyricsCanvas = new Canvas();
 
                 _lyricsBlock = new TextBlock

@@ -48,6 +48,11 @@ namespace SoundBox2014
         private volatile bool _fadingIn;
         private volatile bool _fadingOut;
         private volatile int _fadeValue;
+        /// <summary>
+        /// Held while the fade value is stepped down or cut to zero, so a cut from another thread
+        /// cannot land between the step's check and its decrement.
+        /// </summary>
+        private readonly object _fadeLocker = new object();
         private DateTime _recordingDate;
         private readonly bool _rawWave;
         private readonly Mp3Encoder _mp3Encoder;
@@ -206,30 +211,43 @@ namespace SoundBox2014
             // tags need the file closed, and the move comes last so listeners get the final path.
             if (stop)
             {
-                if (_rawWave)
-                    WriteWavHeader(_dataLength);
-                else
-                    _mp3Encoder.Flush();
-
-                _fileStream.Close();
-
-                if (!_rawWave)
+                try
                 {
-                    _mp3Encoder.WriteHeader(_fileStream.Name);
-                    WriteMp3Tags();
-                    // Cleared so the next recording does not inherit this speaker or title.
-                    Tags.Clear();
+                    if (_rawWave)
+                        WriteWavHeader(_dataLength);
+                    else
+                        _mp3Encoder.Flush();
+
+                    _fileStream.Close();
+
+                    if (!_rawWave)
+                    {
+                        _mp3Encoder.WriteHeader(_fileStream.Name);
+                        WriteMp3Tags();
+                        // Cleared so the next recording does not inherit this speaker or title.
+                        Tags.Clear();
+                    }
+
+                    _fadingIn = false;
+                    _fadingOut = false;
+                    File.Move(_tempFileName, _finalFileName);
+
+                    if (OnFaded != null)
+                        OnFaded(false);
+
+                    if (OnRecordingFinished != null)
+                        OnRecordingFinished(_finalFileName, _recordingDate);
                 }
+                catch (Exception ex)
+                {
+                    // Finishing failed (the final name exists, or tagging failed): the file stays
+                    // temporary and listeners are told as on any other error.
+                    if (OnFaded != null)
+                        OnFaded(false);
 
-                _fadingIn = false;
-                _fadingOut = false;
-                File.Move(_tempFileName, _finalFileName);
-
-                if (OnFaded != null)
-                    OnFaded(false);
-
-                if (OnRecordingFinished != null)
-                    OnRecordingFinished(_finalFileName, _recordingDate);
+                    if (OnError != null)
+                        OnError(ex.Message);
+                }
             }
             else
             {
@@ -306,10 +324,13 @@ namespace SoundBox2014
             }
             else if (_fadingOut)
             {
-                if (_fadeValue != 0)
+                lock (_fadeLocker)
                 {
-                    --_fadeValue;
-                    FadeWav(buf, len);
+                    if (_fadeValue != 0)
+                    {
+                        --_fadeValue;
+                        FadeWav(buf, len);
+                    }
                 }
             }
 
@@ -419,7 +440,8 @@ namespace SoundBox2014
             _fadingOut = true;
 
             if (!fade)
-                _fadeValue = 0;
+                lock (_fadeLocker)
+                    _fadeValue = 0;
         }
 
         private void CreateFile(string fileName)

@@ -43,14 +43,11 @@ namespace SoundBox.Core
         /// </summary>
         public string DownloadString(string address, int numAttempts)
         {
-            string result = null;
-
             for (var attemptNum = 0; attemptNum < numAttempts; attemptNum++)
             {
                 try
                 {
-                    result = DownloadString(address);
-                    return result;
+                    return DownloadString(address);
                 }
                 catch (WebException e)
                 {
@@ -59,7 +56,7 @@ namespace SoundBox.Core
                 }
             }
 
-            return result;
+            return null;
         }
     }
 }

@@ -36,12 +36,12 @@ namespace SoundBox.Core
 
         public static string OldSongSourcesUrl1
         {
-            get { return Cv8Home + OlsSongSourcesFileName; }
+            get { return Cv8Home + OldSongSourcesFileName; }
         }
 
         public static string OldSongSourcesUrl2
         {
-            get { return AzureBlobHome + OlsSongSourcesFileName; }
+            get { return AzureBlobHome + OldSongSourcesFileName; }
         }
 
         public static string LanguageCodesUrl1
@@ -97,7 +97,7 @@ namespace SoundBox.Core
         /// These names are mutable static fields, so the URL properties reflect any change made at
         /// runtime.
         /// </summary>
-        public static string OlsSongSourcesFileName = "song_sources_5.xml";
+        public static string OldSongSourcesFileName = "song_sources_5.xml";
         public static string LanguageCodesFileName = "language_codes_1.xml";
         public static string VersionFileName = "ver_1.xml";
         public static string CurationControlFileName = "curation_control_1.xml";

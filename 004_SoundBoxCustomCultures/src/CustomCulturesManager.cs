@@ -112,7 +112,7 @@ namespace SoundBox.CustomCultures
                     CreateCultureGaNeutral();
                     break;
                 case "kmr":
-                    CreateCultureNortherKurdishNeutral();
+                    CreateCultureNorthernKurdishNeutral();
                     break;
                 case "ilo":
                     CreateCultureIlokoNeutral();
@@ -143,7 +143,7 @@ namespace SoundBox.CustomCultures
         {
             // Only names from the custom list are unregistered, so a built-in culture passed here
             // is left untouched.
-            if (AccommodateCustomCulture(cultureName))
+            if (IsCustomCulture(cultureName))
             {
                 // The name is passed as given; the lookup above ignores case, so "HT-ht" reaches
                 // Unregister unchanged.
@@ -396,9 +396,9 @@ namespace SoundBox.CustomCultures
         }
 
         /// <summary>
-        ///     Creates the culture norther kurdish neutral.
+        ///     Creates the culture northern kurdish neutral.
         /// </summary>
-        private static void CreateCultureNortherKurdishNeutral()
+        private static void CreateCultureNorthernKurdishNeutral()
         {
             var cib = new CultureAndRegionInfoBuilder("kmr", CultureAndRegionModifiers.Neutral);
 
@@ -644,7 +644,7 @@ namespace SoundBox.CustomCultures
         /// </summary>
         /// <param name="cultureName">Name of the culture.</param>
         /// <returns><c>true</c> if [is custom culture] [the specified culture name]; otherwise, <c>false</c>.</returns>
-        public static bool AccommodateCustomCulture(string cultureName)
+        public static bool IsCustomCulture(string cultureName)
         {
             // True for any name in the custom tree, ignoring case, whether or not it is currently
             // registered on the machine.

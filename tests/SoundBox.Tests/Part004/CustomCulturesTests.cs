@@ -45,11 +45,11 @@ namespace SoundBox.Tests.Part004
         }
 
         [Fact]
-        public void AccommodateCustomCulture_OnlyNamesInTheList()
+        public void IsCustomCulture_OnlyNamesInTheList()
         {
-            Assert.True(CustomCulturesManager.AccommodateCustomCulture("ILO"));
-            Assert.True(CustomCulturesManager.AccommodateCustomCulture("ht-HT"));
-            Assert.False(CustomCulturesManager.AccommodateCustomCulture("fr-FR"));
+            Assert.True(CustomCulturesManager.IsCustomCulture("ILO"));
+            Assert.True(CustomCulturesManager.IsCustomCulture("ht-HT"));
+            Assert.False(CustomCulturesManager.IsCustomCulture("fr-FR"));
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace SoundBox.Tests.Part004
         [Fact]
         public void UnknownName_IsNotCustomAndHasNoRelatives()
         {
-            Assert.False(CustomCulturesManager.AccommodateCustomCulture("xx"));
+            Assert.False(CustomCulturesManager.IsCustomCulture("xx"));
             Assert.Null(CustomCulturesManager.GetChildCultures("xx"));
             Assert.Null(CustomCulturesManager.GetParentCulture("xx"));
         }

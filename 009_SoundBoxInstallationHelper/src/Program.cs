@@ -30,13 +30,13 @@ namespace SoundBoxInstallationHelper
                     FirewallPort(true);
                     // TCP and UDP are separate rules on the same port 8095 and are always opened
                     // or closed together.
-                    UDP(true);
+                    UdpFirewallPort(true);
                 }
 
                 if (args.Contains("/closeFirewallPort"))
                 {
                     FirewallPort(false);
-                    UDP(false);
+                    UdpFirewallPort(false);
                 }
 
                 if (args.Contains("/liberateFolderAccess"))
@@ -85,7 +85,7 @@ namespace SoundBoxInstallationHelper
             Process.Start(si);
         }
 
-        private static void UDP(bool open)
+        private static void UdpFirewallPort(bool open)
         {
             Console.WriteLine(open ? "Opening firewall port for UDP" : "Closing firewall port for UDP");
 

@@ -132,7 +132,7 @@ namespace SoundBox.Lyrics.EPubStyles
             return retval;
         }
 
-        private ASongLyrics InternalExtractSongLyrics(ItemMapEntry d, string title, XDocument doc, XNamespace ns, int songNum)
+        private ASongLyrics InternalExtractSongLyrics(ItemMapEntry entry, string title, XDocument doc, XNamespace ns, int songNum)
         {
             ASongLyrics retval = null;
             var lines = new List<string>();
@@ -237,8 +237,7 @@ namespace SoundBox.Lyrics.EPubStyles
                 if (manifest != null)
                 {
                     var contentParent = Path.GetDirectoryName(contentFile).Replace('\\', '/');
-                    var itemSet = manifest.Descendants(ns + "item")
-                        .Select(item => item).ToArray();
+                    var itemSet = manifest.Descendants(ns + "item").ToArray();
                     foreach (var item in itemSet)
                     {
                         if (onFoundItem != null)
@@ -247,8 +246,8 @@ namespace SoundBox.Lyrics.EPubStyles
                             if (href != null)
                             {
                                 var hrefValue = href.Value;
-                                var extractedPath = Path.GetFileNameWithoutExtension(hrefValue);
-                                if (IsSongDoc(extractedPath))
+                                var entryNameNoExt = Path.GetFileNameWithoutExtension(hrefValue);
+                                if (IsSongDoc(entryNameNoExt))
                                 {
                                     // Hrefs are relative to the package file's folder (none when
                                     // it lies at the root); zip entry names use forward slashes.
@@ -340,13 +339,13 @@ namespace SoundBox.Lyrics.EPubStyles
         {
             string retval = null;
             // The standard e-book container file that points at the package file.
-            var connectionFilePath = META_INF_FOLDER + "/" + CONTAINER_FILE;
-            var doc = GetXmlFile(connectionFilePath);
+            var containerFilePath = META_INF_FOLDER + "/" + CONTAINER_FILE;
+            var doc = GetXmlFile(containerFilePath);
             var xmlns = doc?.Root?.Attribute("xmlns");
             if (xmlns != null)
             {
                 XNamespace ns = xmlns.Value;
-                var matches = doc.Descendants(ns + "rootfile").Select(item => item).ToArray();
+                var matches = doc.Descendants(ns + "rootfile").ToArray();
                 // Only a single rootfile is accepted; none or several gives null and no documents.
                 if (matches.Length == 1)
                 {
@@ -430,8 +429,8 @@ namespace SoundBox.Lyrics.EPubStyles
         {
             // Default layout: all paragraphs inside the first div of class pGroup; no such div
             // gives null and the song is skipped.
-            var layout2Paragrah = body?.Descendants(ns + "div").FirstOrDefault(element => (string)element.Attribute("class") == "pGroup");
-            return layout2Paragrah?.Descendants(ns + "p");
+            var pGroupDiv = body?.Descendants(ns + "div").FirstOrDefault(element => (string)element.Attribute("class") == "pGroup");
+            return pGroupDiv?.Descendants(ns + "p");
         }
     }
 }

@@ -165,17 +165,17 @@ namespace SoundBox.Lyrics2017.Display
         private void TimerElapsed(object sender, ElapsedEventArgs e)
         {
             // Reads the volatile queue once, so this whole tick works on the same queue instance.
-            var ld = _lyricQueue;
-            if (ld != null && 
+            var queue = _lyricQueue;
+            if (queue != null && 
                 _songStartStopwatch != null && 
                 !_shouldStop)
             {
                 var ms = MsElapsed;
-                if (ld.Count > 0)
+                if (queue.Count > 0)
                 {
                     if (_fading == false)
                     {
-                        var block = ld.Peek();
+                        var block = queue.Peek();
                         // Blocks are shown this many ms before their StartMs and EndMs: 1000 while
                         // the title page is up, 650 otherwise. For StartMs 20000 the title gives
                         // way at 19000.
@@ -201,7 +201,7 @@ namespace SoundBox.Lyrics2017.Display
                                 _currentBlock.FadeOut == true &&
                                 ((ms > displayMs - 600 - 750)))
                             {
-                                ld.Dequeue();
+                                queue.Dequeue();
                                 FadeOut();
                             }
                             else if (ms < displayMs)
@@ -212,7 +212,7 @@ namespace SoundBox.Lyrics2017.Display
                             {
                                 // The block's window has passed without it being shown or faded,
                                 // so it is dropped.
-                                ld.Dequeue();
+                                queue.Dequeue();
                             }
                         }
                     }
@@ -324,13 +324,13 @@ namespace SoundBox.Lyrics2017.Display
                     if (size.Width > _screenSize.Width*availableWidth/100.0)
                     {
                         // Split the title
-                        var arr = SongLyricFile.SplitLine(_lyric.Title);
+                        var halves = SongLyricFile.SplitLine(_lyric.Title);
                         // If SplitLine returns null the title stays on one line even though it is
                         // too wide.
-                        if (arr != null)
+                        if (halves != null)
                         {
-                            _runs[1].Text = arr.Item1;
-                            _runs[2].Text = arr.Item2;
+                            _runs[1].Text = halves.Item1;
+                            _runs[2].Text = halves.Item2;
                         }
                         else
                         {
@@ -382,15 +382,14 @@ namespace SoundBox.Lyrics2017.Display
                         _lyricsBlock.FontWeight, _lyricsBlock.FontSize, _mediaCulture).Height;
 
             
-            Size out1;
             // Blocks are laid out in 80% of the configured region, which leaves a margin inside
             // the surface.
-            var webPercentageScreenWidthToUse = _percentageScreenWidthToUse * WORDS_FRACTION;
-            var webPercentageScreenHeightToUse = _percentageScreenHeightToUse * WORDS_FRACTION;
+            var wordsPercentageScreenWidthToUse = _percentageScreenWidthToUse * WORDS_FRACTION;
+            var wordsPercentageScreenHeightToUse = _percentageScreenHeightToUse * WORDS_FRACTION;
             _lyricQueue = _lyric.GetLyricQueue(_screenSize, _lyricsBlock, _mediaCulture, 
-                webPercentageScreenWidthToUse,
-                webPercentageScreenHeightToUse,
-                out out1);
+                wordsPercentageScreenWidthToUse,
+                wordsPercentageScreenHeightToUse,
+                out _);
             double xOffset = 0, yOffset = 0;
             var surfaceWidth = _screenSize.Width*_percentageScreenWidthToUse/100.0;
             var surfaceHeight = _screenSize.Height*_percentageScreenHeightToUse/100.0;

@@ -46,9 +46,9 @@ namespace SoundBox.Lyrics2017.Timings
         {
 	        var nums = new List<int>();
 	        Load();
-	        foreach (var _timingRecord in _timingRecords)
+	        foreach (var timingRecord in _timingRecords)
 	        {
-		        var songNum = _timingRecord.Key;
+		        var songNum = timingRecord.Key;
 		        nums.Add(songNum);
 	        }
             return nums;

@@ -196,11 +196,11 @@ namespace SoundBox2014
         private void FTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             // If there's going to be some text in the field and it's not visible, display it; and vice versa.
-            bool newState = _captionGrid.Visibility == Visibility.Visible;
-            bool curState = _captionGrid != null && !string.IsNullOrWhiteSpace(_textBox.Text);
-            if (newState != curState)
+            bool captionVisible = _captionGrid.Visibility == Visibility.Visible;
+            bool captionWanted = _captionGrid != null && !string.IsNullOrWhiteSpace(_textBox.Text);
+            if (captionVisible != captionWanted)
             {
-                if (curState)
+                if (captionWanted)
                 {
                     _songChangeTimer.Enabled = true;
                 }

@@ -357,12 +357,12 @@ namespace SoundBox2014
             }
             else if (portugal)
             {
-                int temp = GetSongNumFromOtherData(f, title);
-                if (temp >= 136)
+                int songNumViaFileName = GetSongNumFromOtherData(f, title);
+                if (songNumViaFileName >= 136)
                 {
-                    if (songNumViaTag != temp)
+                    if (songNumViaTag != songNumViaFileName)
                     {
-                        songNum = temp;
+                        songNum = songNumViaFileName;
                     }
                 }
             }

@@ -179,24 +179,24 @@ public class SongPlayerCtrlGroups
     /// </summary>
     public void SetSongs(int[] songs, Toaster toaster)
     {
-         var songsInLongList = songs.Length;
+         var songCount = songs.Length;
          var songsMissing = new List<int>();
          // Each slot is set separately so one missing song does not stop the others being loaded.
-         if (songsInLongList > 0)
+         if (songCount > 0)
          {
              if (!_openingSong.SetSong(songs[0]))
              {
                  songsMissing.Add(songs[0]);
              }
          }
-         if (songsInLongList > 1)
+         if (songCount > 1)
          {
              if (!_middleSong.SetSong(songs[1]))
              {
                  songsMissing.Add(songs[1]);
              }
          }  
-        if (songsInLongList > 2) 
+        if (songCount > 2) 
             if (!_closingSong.SetSong(songs[2]))
             {
                 songsMissing.Add(songs[2]);

@@ -164,7 +164,7 @@ namespace SoundBox2014.SongAndLyricInstallation
 
                 // Orchestral and New are looked up in parallel; both add to the shared list, so
                 // each add is taken under the lock.
-                Task task1 = Task.Run(() =>
+                Task orchestralTask = Task.Run(() =>
                 {
                     // try orchestral
                     orchestralSongArchive = InternalGetSongBookMusicArchiveFromApi(SongArchiveMusicType.Orchestral);
@@ -178,7 +178,7 @@ namespace SoundBox2014.SongAndLyricInstallation
                     }
                 });
 
-                Task task2 = Task.Run(() =>
+                Task newSongsTask = Task.Run(() =>
                 {
                     // try new sing
                     Mp3SongArchive newSingArchive = InternalGetSongBookMusicArchiveFromApi(SongArchiveMusicType.New);
@@ -195,7 +195,7 @@ namespace SoundBox2014.SongAndLyricInstallation
 
                 // Blocks until both lookups finish, so reading orchestralSongArchive afterwards
                 // sees its final value.
-                Task.WhenAll(task1, task2).Wait();
+                Task.WhenAll(orchestralTask, newSongsTask).Wait();
 
                 // only add piano archive if the orchestral one isn't there
                 if (orchestralSongArchive == null)

@@ -127,11 +127,11 @@ namespace SoundBox2014.SongLyrics
                             }
                             if (lineData.ForceSplit)
                             {
-                                var splitInch = SplitLine(origLine, indentationSpaces, indented);
-                                if (splitInch != null)
+                                var halves = SplitLine(origLine, indentationSpaces, indented);
+                                if (halves != null)
                                 {
-                                    lines.Add(splitInch.Item1);
-                                    lines.Add(splitInch.Item2);
+                                    lines.Add(halves.Item1);
+                                    lines.Add(halves.Item2);
                                 }
                                 else
                                 {
@@ -245,8 +245,7 @@ namespace SoundBox2014.SongLyrics
             var localPath = FolderManager.GetLyricsFolder();
             var lyrics = new Lyrics(localPath);
             // The remote list is fetched twice: once for this check and again for the update.
-            var hasRemoteEpubs = GetRemoteEpubUrls().Any();
-            if (hasRemoteEpubs)
+            if (GetRemoteEpubUrls().Any())
             {
                 lyrics.UpdateLyricFiles(GetRemoteEpubUrls(), FolderManager.GetSongsFolder());
                 // The sample control file is only written when none exists, so a user's edits are
@@ -260,16 +259,14 @@ namespace SoundBox2014.SongLyrics
             var newPath = Path.Combine(lyricsFolder, CONTROL_FILE);
             if (!File.Exists(newPath))
             {
-                var sample = Resources.sample;
-                File.WriteAllText(newPath, sample);
+                File.WriteAllText(newPath, Resources.sample);
             }
         }
 
         public IEnumerable<string> GetLyricsForSong(int songNum)
         {
-            var lyricsManager = new Lyrics(FolderManager.GetLyricsFolder());
-            var lyrics = lyricsManager.GetLyrics(songNum);
-            return lyrics;
+            var lyrics = new Lyrics(FolderManager.GetLyricsFolder());
+            return lyrics.GetLyrics(songNum);
         }
 
         public LyricControlData GetControlData()
@@ -328,11 +325,11 @@ namespace SoundBox2014.SongLyrics
         {
             var result = new List<RemoteEpubInfo>();
 
-            var langCode = MediaCulture.CurrentMediaCulture;
+            var culture = MediaCulture.CurrentMediaCulture;
             var done = false;
             while (!done)
             {
-                var items = GetRemoteEpubUrls(langCode.Name).ToArray();
+                var items = GetRemoteEpubUrls(culture.Name).ToArray();
                 if (items.Any())
                 {
                     result.AddRange(items);
@@ -340,8 +337,8 @@ namespace SoundBox2014.SongLyrics
                 }
                 else
                 {
-                    langCode = langCode.Parent;
-                    if (string.IsNullOrWhiteSpace(langCode.Name))
+                    culture = culture.Parent;
+                    if (string.IsNullOrWhiteSpace(culture.Name))
                         done = true;
                 }
             }
@@ -375,8 +372,7 @@ namespace SoundBox2014.SongLyrics
                         // only get files uploaded from jw.org, not other source variants
                         if (culture.Equals(langCode, StringComparison.OrdinalIgnoreCase) && url.Contains("jw.org"))
                         {
-                            var info = new RemoteEpubInfo { Uri = new Uri(url), Culture = culture, Style = style };
-                            result.Add(info);
+                            result.Add(new RemoteEpubInfo { Uri = new Uri(url), Culture = culture, Style = style });
                         }
                     }
                 }

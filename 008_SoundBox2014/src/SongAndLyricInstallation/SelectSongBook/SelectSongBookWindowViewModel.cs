@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 
 namespace SoundBox2014.SongAndLyricInstallation.SelectSongBook
 {
-    using SelectSongBookRe = SoundBox2014.Properties.Resources;
+    using Resources = SoundBox2014.Properties.Resources;
     using System;
     using System.Runtime.CompilerServices;
     using System.ComponentModel;
@@ -82,13 +82,13 @@ namespace SoundBox2014.SongAndLyricInstallation.SelectSongBook
             // point at a different book.
             _items.Add(new SongBookItem
             {
-                Name = AppendSpaces(SelectSongBookRe.SONG_BOOK_OLD),
+                Name = AppendSpaces(Resources.SONG_BOOK_OLD),
                 SongType = SongTypeInstalled.Old
             });
 
             _items.Add(new SongBookItem
             {
-                Name = AppendSpaces(SelectSongBookRe.SONG_BOOK_NEW_TITLE),
+                Name = AppendSpaces(Resources.SONG_BOOK_NEW_TITLE),
                 SongType = SongTypeInstalled.New2017
             });
         }

@@ -224,19 +224,19 @@ namespace SoundBox2014.FilePresentation
         /// Errors, including a missing document, are only logged, so the caller cannot tell whether
         /// the save happened.
         /// </summary>
-        public void Save(ImageFileAdjustments future)
+        public void Save(ImageFileAdjustments adjustments)
         {
             try
             {
-                XElement fileEntry = GetFileElement(future.Name, future.Monitor);
+                XElement fileEntry = GetFileElement(adjustments.Name, adjustments.Monitor);
 
                 if (fileEntry != null)
                 {
-                    future.SaveToXml(fileEntry);
+                    adjustments.SaveToXml(fileEntry);
                 }
                 else
                 {
-                    InsertFileEntry(future);
+                    InsertFileEntry(adjustments);
                 }
 
                 _doc.Save(GetControlFilePath());
@@ -251,7 +251,7 @@ namespace SoundBox2014.FilePresentation
         /// Recreates the file until a files element exists; a message is logged once three
         /// recreations have been tried.
         /// </summary>
-        private void InsertFileEntry(ImageFileAdjustments future)
+        private void InsertFileEntry(ImageFileAdjustments adjustments)
         {
             int retryCnt = 0;
 
@@ -271,7 +271,7 @@ namespace SoundBox2014.FilePresentation
                 }
                 else
                 {
-                    files.Add(future.CreateNewFileEntry());
+                    files.Add(adjustments.CreateNewFileEntry());
                     break;
                 }
             }

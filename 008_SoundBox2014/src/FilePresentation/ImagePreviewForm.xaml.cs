@@ -434,7 +434,7 @@ namespace SoundBox2014.FilePresentation
         /// </summary>
         private ImageFileAdjustments SaveChanges()
         {
-            ImageFileAdjustments future = new ImageFileAdjustments
+            ImageFileAdjustments adjustments = new ImageFileAdjustments
             {
                 Name = _imageFilePath,
                 Monitor = _targetMonitor.DeviceName,
@@ -444,8 +444,8 @@ namespace SoundBox2014.FilePresentation
                 Y = TheZoomPanel.CenterPosition.Y
             };
 
-            _mediaCtrlFile.Save(future);
-            return future;
+            _mediaCtrlFile.Save(adjustments);
+            return adjustments;
         }
 
         private void ResetClick(object sender, RoutedEventArgs e)

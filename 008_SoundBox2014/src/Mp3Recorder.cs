@@ -336,7 +336,7 @@ namespace SoundBox2014
 
             if (_rawWave)
             {
-                _fileStream.Write(buf, 0, (int) len);
+                _fileStream.Write(buf, 0, len);
             }
             else
             {
@@ -362,12 +362,12 @@ namespace SoundBox2014
         /// Only the first 128 bytes (64 samples) of a block are inspected. The result is a positive
         /// peak from 0 to 32767.
         /// </summary>
-        private int GetMaxVolume(byte[] buf, uint len1)
+        private int GetMaxVolume(byte[] buf, uint len)
         {
-            int maxRecPosLen = (int) (len1 > 128 ? 128 : len1);
+            int scanLength = (int) (len > 128 ? 128 : len);
             int maxLevel = 0;
 
-            for (int indx = 0; indx < maxRecPosLen; indx += 2)
+            for (int indx = 0; indx < scanLength; indx += 2)
             {
                 short val = BitConverter.ToInt16(buf, indx);
                 

@@ -107,7 +107,7 @@ namespace SoundBox2014.player {
                             if (duration > 0) {
                                 OnProgressEvent(new MP3PlayerProgressEventArgs() {
                                     Status = _playerStatus,
-                                    PercentageComplete = ((double) elapsed*100)/(double) duration,
+                                    PercentageComplete = ((double) elapsed*100)/duration,
                                     ElapsedMs = elapsed,
                                     DurationMs = duration
                                 });

@@ -65,7 +65,7 @@ namespace SoundBox2014
 
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            SpecRemovableDrives();
+            ScanRemovableDrives();
 
             if (_active)
             {
@@ -87,7 +87,7 @@ namespace SoundBox2014
         }
 
 
-        private void SpecRemovableDrives()
+        private void ScanRemovableDrives()
         {
             List<string> driveNames = GetRemovableDrives().Select(d => d.Name).ToList();
 

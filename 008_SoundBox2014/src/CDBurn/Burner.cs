@@ -33,9 +33,9 @@ namespace SoundBox2014.CDBurn
 
 		static readonly ILog _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-		public Burner(string driverLetter)
+		public Burner(string driveVolume)
 		{
-			InitOpticalDrive(driverLetter);
+			InitOpticalDrive(driveVolume);
 
 			_worker = new BackgroundWorker();
 			_worker.DoWork += FWorker_DoWork;

@@ -123,9 +123,9 @@ public sealed class SoundSystem : IDisposable
 
     public SPEAKERMODE GetSpeakerMode()
     {
-        var t = SPEAKERMODE.RAW;
-        FModErrorCheck(_modSystem.getSpeakerMode(ref t));
-        return t;
+        var speakerMode = SPEAKERMODE.RAW;
+        FModErrorCheck(_modSystem.getSpeakerMode(ref speakerMode));
+        return speakerMode;
     }
 
     public void SetDSPBufferSize(uint buflen, int numBuffers)

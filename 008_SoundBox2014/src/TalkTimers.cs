@@ -215,11 +215,11 @@ namespace SoundBox2014
                 {
                     // A circuit visit shortens the Watchtower part from 60 to 30 minutes to make
                     // room for the visit talk.
-                    wtTimer.SetOriginalTimeAllowed(30*60);
+                    wtTimer.SetOriginalTimeAllowed(REDUCED_WT_TIME_MINS*60);
                 }
                 else
                 {
-                    wtTimer.SetOriginalTimeAllowed(60*60);
+                    wtTimer.SetOriginalTimeAllowed(FULL_WT_TIME_MINS*60);
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace SoundBox2014
             {
                 if (DisregardMtgEndTimeSunday() || !_mtgEndTimeSpecifiedByMtgStartTime)
                 {
-                    _mtgEndTime = DateTime.UtcNow.AddMinutes(95);
+                    _mtgEndTime = DateTime.UtcNow.AddMinutes(SUNDAY_MTG_LESS_SONG_DURATION_MINS);
                     _mtgEndTimeSpecifiedByMtgStartTime = false;
                 }
             }
@@ -643,7 +643,7 @@ namespace SoundBox2014
             // The cast truncates toward zero, so 33.9 minutes becomes 33.
             int checkMins = (int)(_mtgEndTime.Value - DateTime.UtcNow).TotalMinutes;
             // It should be positive (hopefully), and between about 33 and 63 minutes
-            if (checkMins < (53 - 20) || checkMins > (53 + 10))
+            if (checkMins < (LIVING_MTG_DURATION_MINS - 20) || checkMins > (LIVING_MTG_DURATION_MINS + 10))
             {
                 return true;
             }
@@ -672,7 +672,7 @@ namespace SoundBox2014
             }
             int checkMins = (int)(_mtgEndTime.Value - DateTime.UtcNow).TotalMinutes;
             // It should be positive, and between about 80 and 110 minutes
-            if (checkMins < (95 - 15) || checkMins > (95 + 15))
+            if (checkMins < (SUNDAY_MTG_LESS_SONG_DURATION_MINS - 15) || checkMins > (SUNDAY_MTG_LESS_SONG_DURATION_MINS + 15))
             {
                 return true;
             }

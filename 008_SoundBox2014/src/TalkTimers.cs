@@ -224,12 +224,12 @@ namespace SoundBox2014
             }
         }
 
-        int GetTimerIndex(TalkTimer studyTimer)
+        int GetTimerIndex(TalkTimer timer)
         {
             int index = 0;
             foreach (TalkTimer tt in _talkTimers)
             {
-                if (tt == studyTimer)
+                if (tt == timer)
                 {
                     return index;
                 }
@@ -241,8 +241,7 @@ namespace SoundBox2014
 
         List<TalkTimer> GetOptionalStudentTimers()
         {
-            List<TalkTimer> ret = _talkTimers.Where((t) => t.OptionalStudentTalk).ToList();
-            return ret;
+            return _talkTimers.Where((t) => t.OptionalStudentTalk).ToList();
         }
 
         TalkTimer GetPresentationsTimer()
@@ -876,12 +875,12 @@ namespace SoundBox2014
 
         public bool Toggle(int timerIndex)
         {
-            bool enabled = false;
+            bool toggled = false;
             if (timerIndex >= 0 && timerIndex < _talkTimers.Count)
             {
-                enabled = _talkTimers[timerIndex].Toggle();
+                toggled = _talkTimers[timerIndex].Toggle();
             }
-            return enabled;
+            return toggled;
         }
 
         public TalkTimer GetFirstTimerMidWeek()

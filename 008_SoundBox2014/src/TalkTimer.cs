@@ -137,7 +137,7 @@ namespace SoundBox2014
         {
             // Plus adds one minute while under 180 minutes, so the allowance can reach at most 180
             // minutes.
-            const int LIMIT = 0xb4; // 180 mins = 3 hrs
+            const int LIMIT = 180; // 180 mins = 3 hrs
             if (_timeAllowed.TotalMinutes < LIMIT)
             {
                 // Both fields are updated so that the Reset call below keeps the new value rather
@@ -544,10 +544,10 @@ namespace SoundBox2014
             Grid.SetRow((UIElement)_minusButton.Parent, row);
         }
 
-        public void SetTitle(string serviceTalk)
+        public void SetTitle(string title)
         {
-            LocalisedTitle = serviceTalk;
-            _timerTitleLbl.Text = serviceTalk;
+            LocalisedTitle = title;
+            _timerTitleLbl.Text = title;
         }
 
         public void ResetTitle()

@@ -113,8 +113,7 @@ namespace SoundBox2014.Countdown
                     // forced to 0:00 in both modes.
                     if (_showDial)
                     {
-                        var pie = PieSlice.Get(0, _centrePoint, _innerCircleRadius, _outerCircleRadius);
-                        _pie.Data = pie;
+                        _pie.Data = PieSlice.Get(0, _centrePoint, _innerCircleRadius, _outerCircleRadius);
                         var pos = SecondsBall.GetPos(_centrePoint, 0, _secondsBall.Width / 2, _innerCircleRadius);
                         Canvas.SetLeft(_secondsBall, pos.X);
                         Canvas.SetTop(_secondsBall, pos.Y);
@@ -307,7 +306,7 @@ namespace SoundBox2014.Countdown
                 // Both radii follow canvas height. At 1080 px, Medium: outer (int)151.2 = 151,
                 // diameter 302, inner (int)92.88 = 92.
                 _outerCircleRadius = (int)(_canvasHeight * pieSizeRatio);
-                _outerCircleDiameter = (int)_outerCircleRadius * 2;
+                _outerCircleDiameter = _outerCircleRadius * 2;
                 _innerCircleRadius = (int)(_canvasHeight * innerSizeRatio);
                 // Room for the dial plus the text to its right. For a 302 diameter that is 981.5.
                 var totalWidthNeeded = 3.25 * _outerCircleDiameter;
@@ -480,8 +479,7 @@ namespace SoundBox2014.Countdown
             }
             var mins = (int)totalSecs / 60;
             var secs2 = (int)(totalSecs % 60);
-            var s = string.Format("{0}:{1:D2}", mins, secs2);
-            return s;
+            return string.Format("{0}:{1:D2}", mins, secs2);
         }
 
         /// <summary>

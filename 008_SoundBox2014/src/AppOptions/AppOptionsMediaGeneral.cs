@@ -143,8 +143,8 @@ namespace SoundBox2014.AppOptions
             // A stored negative index reads as 0, so callers always get a value of 0 or more.
             get
             {
-                var _v_m = Properties.Settings.Default.VideoMonitorIndex;
-                return _v_m <= 0 ? 0 : _v_m;
+                var index = Properties.Settings.Default.VideoMonitorIndex;
+                return index <= 0 ? 0 : index;
             }
             // Negative values are clamped to 0 before storing.
             set { Properties.Settings.Default.VideoMonitorIndex = value > 0 ? value : 0; }

@@ -235,9 +235,9 @@ namespace SoundBox2014.ClockServer
 					}
 					else if (request.Url.Segments.Length > 3)
 					{
-						var className = request.Url.Segments[2].TrimEnd('/').ToLower();
+						var apiVerStr = request.Url.Segments[2].TrimEnd('/').ToLower();
 						var function = request.Url.Segments[3].TrimEnd('/').ToLower();
-						var apiVer = GetApiVerFromStr(className);
+						var apiVer = GetApiVerFromStr(apiVerStr);
 
 						switch (function)
 						{
@@ -558,17 +558,17 @@ namespace SoundBox2014.ClockServer
 								request.InputStream, request.ContentEncoding))
 						{
 							var msg = reader.ReadToEnd();
-							var ode = Newtonsoft.Json.JsonConvert.DeserializeObject<MediaStatusChangeEventArgs>(msg);
-							OnChangeMediaStatus(ode);
-							if (ode.ErrorCode == ClockServerErrorCode.Success)
+							var msce = Newtonsoft.Json.JsonConvert.DeserializeObject<MediaStatusChangeEventArgs>(msg);
+							OnChangeMediaStatus(msce);
+							if (msce.ErrorCode == ClockServerErrorCode.Success)
 							{
-								WriteResponse(response, ode.StatusAfterChange);
+								WriteResponse(response, msce.StatusAfterChange);
 							}
 							else
 							{
 								response.StatusCode = (int)ClockServerErrorCodes
-										.GetHttpErrorCode(ode.ErrorCode);
-								WriteResponse(response, new ApiError(ode.ErrorCode, null));
+										.GetHttpErrorCode(msce.ErrorCode);
+								WriteResponse(response, new ApiError(msce.ErrorCode, null));
 							}
 						}
 					}
@@ -698,9 +698,9 @@ namespace SoundBox2014.ClockServer
 					break;
 				case 6:
 					{
-						var className = request.Url.Segments[4].TrimEnd('/').ToLower();
+						var thumbsName = request.Url.Segments[4].TrimEnd('/').ToLower();
 						int size;
-						switch (className.ToLower())
+						switch (thumbsName.ToLower())
 						{
 							case "thumbs64":
 								size = 64;

@@ -47,9 +47,9 @@ namespace SoundBox2014.AppOptions
                 // traffic lights (0).
                 switch (_timerLowerPanelMode)
                 {
-                    case 1:
+                    case SoundBox2014.TimerLowerPanelMode.TimeOfDay:
                         return Properties.Resources.LOWER_PANEL_TIME_OF_DAY;
-                    case 2:
+                    case SoundBox2014.TimerLowerPanelMode.Empty:
                         return Properties.Resources.LOWER_PANEL_EMPTY;
                     default:
                         return Properties.Resources.LOWER_PANEL_TRAFFIC_LIGHTS;
@@ -61,15 +61,15 @@ namespace SoundBox2014.AppOptions
                 // traffic lights (0).
                 if (value.Equals(Properties.Resources.LOWER_PANEL_TIME_OF_DAY))
                 {
-                    _timerLowerPanelMode = 1;
+                    _timerLowerPanelMode = SoundBox2014.TimerLowerPanelMode.TimeOfDay;
                 }
                 else if (value.Equals(Properties.Resources.LOWER_PANEL_EMPTY))
                 {
-                    _timerLowerPanelMode = 2;
+                    _timerLowerPanelMode = SoundBox2014.TimerLowerPanelMode.Empty;
                 }
                 else
                 {
-                    _timerLowerPanelMode = 0;
+                    _timerLowerPanelMode = SoundBox2014.TimerLowerPanelMode.LightsOn;
                 }
             }
         }

@@ -194,7 +194,7 @@ namespace SoundBox2014
 
             //see MSDN documentation
             //ES_CONTINUOUS | ES_SYSTEM_REQUIRED | ES_DISPLAY_REQUIRED
-            _previousExecutionState = NativeMethods.SetThreadExecutionState(0x80000003u);
+            _previousExecutionState = NativeMethods.SetThreadExecutionState(NativeMethods.ES_CONTINUOUS | NativeMethods.ES_SYSTEM_REQUIRED | NativeMethods.ES_DISPLAY_REQUIRED);
         }
 
         #region Startup Methods

@@ -834,11 +834,11 @@ namespace SoundBox2014
             var rect = new Rectangle { Name = ctrlName, Width = MainGrid.ActualWidth };
             if (top)
             {
-                rect.Height = displayTitle ? MainGrid.ActualHeight / 6 : MainGrid.ActualHeight / 55;
+                rect.Height = displayTitle ? MainGrid.ActualHeight / FRACTION_OF_MONITOR_HEIGHT_LYRICS_TOP_MARGIN : MainGrid.ActualHeight / FRACTION_OF_MONITOR_HEIGHT_LYRICS_TOP_MARGIN_NO_TITLE;
             }
             else
             {
-                rect.Height = MainGrid.ActualHeight / 8;
+                rect.Height = MainGrid.ActualHeight / FRACTION_OF_MONITOR_HEIGHT_LYRICS_BOTTOM_MARGIN;
             }
 
             // Registering the name lets us access the control via a storyboard

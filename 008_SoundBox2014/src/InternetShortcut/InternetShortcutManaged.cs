@@ -26,7 +26,7 @@ namespace SoundBox2014.InternetShortcut
             var obj = new InternetShortcutNative();
             ((IPersistFile)obj).Load(path, 0);
             m_uniformResourceLocator = (IUniformResourceLocatorW) obj;
-            ((IPropertySetStorage)obj).Open(ref s_fmtidIntshcut, 0, out m_propertyStorage);
+            ((IPropertySetStorage)obj).Open(ref s_fmtidIntshcut, Constants.STGM_READ, out m_propertyStorage);
             m_propertyStorageInt = (IPropertyStorageInt)m_propertyStorage;
         }
 

@@ -861,24 +861,24 @@ namespace SoundBox2014
             {
                 // Seconds left until the next top of the hour. At 10:52:30 this is 3600 - (52*60 +
                 // 30) = 450.
-                int secsToHalfHour = SECS_IN_HOUR - (dt.Minute * SECS_IN_MINUTE + dt.Second);
-                if (secsToHalfHour <= ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE &&
-                    secsToHalfHour > SECS_IN_10)
+                int secsToHour = SECS_IN_HOUR - (dt.Minute * SECS_IN_MINUTE + dt.Second);
+                if (secsToHour <= ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE &&
+                    secsToHour > SECS_IN_10)
                 {
-                    secsElapsed = ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE - secsToHalfHour;
+                    secsElapsed = ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE - secsToHour;
                     return true;
                 }
 
                 // With more than half an hour left, the next half hour is checked too. At
                 // 10:25:00, 2100 seconds are left to 11:00, and 2100 - 1800 = 300 seconds are left
                 // to 10:30.
-                if (secsToHalfHour > SECS_IN_HALFHOUR)
+                if (secsToHour > SECS_IN_HALFHOUR)
                 {
-                    int secsToHour = secsToHalfHour - SECS_IN_HALFHOUR;
-                    if (secsToHour <= ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE &&
-                        secsToHour > SECS_IN_10)
+                    int secsToHalfHour = secsToHour - SECS_IN_HALFHOUR;
+                    if (secsToHalfHour <= ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE &&
+                        secsToHalfHour > SECS_IN_10)
                     {
-                        secsElapsed = ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE - secsToHour;
+                        secsElapsed = ApplicationOptions.Instance.CountdownTimer.CountdownMinutes * SECS_IN_MINUTE - secsToHalfHour;
                         return true;
                     }
                 }
@@ -912,19 +912,19 @@ namespace SoundBox2014
             }
             else
             {
-                int secsToHalfHour = SECS_IN_HOUR - (dt.Minute * SECS_IN_MINUTE + dt.Second);
+                int secsToHour = SECS_IN_HOUR - (dt.Minute * SECS_IN_MINUTE + dt.Second);
                 // Same top-of-hour arithmetic as WithinCountdownTime. With AutoStopSecs = 15 at
                 // 10:59:50, 10 seconds are left, so this returns true.
-                if (secsToHalfHour <= ApplicationOptions.Instance.BackgroundMusic.AutoStopSecs)
+                if (secsToHour <= ApplicationOptions.Instance.BackgroundMusic.AutoStopSecs)
                 {
                     return true;
                 }
 
-                if (secsToHalfHour > SECS_IN_HALFHOUR)
+                if (secsToHour > SECS_IN_HALFHOUR)
                 {
-                    int secsToHour = secsToHalfHour - SECS_IN_HALFHOUR;
+                    int secsToHalfHour = secsToHour - SECS_IN_HALFHOUR;
                     // Half-hour check. At 10:29:50, 1810 - 1800 = 10 seconds are left to 10:30.
-                    if (secsToHour <= ApplicationOptions.Instance.BackgroundMusic.AutoStopSecs)
+                    if (secsToHalfHour <= ApplicationOptions.Instance.BackgroundMusic.AutoStopSecs)
                     {
                         return true;
                     }

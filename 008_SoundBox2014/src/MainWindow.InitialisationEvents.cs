@@ -39,9 +39,9 @@ namespace SoundBox2014
             {
                 // Writing under CurrentUser needs no elevation, and the setting only affects the
                 // current user.
-                using (var localMachine = Microsoft.Win32.Registry.CurrentUser)
+                using (var currentUser = Microsoft.Win32.Registry.CurrentUser)
                 {
-                    using (var webBrowserKey = localMachine.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", true))
+                    using (var webBrowserKey = currentUser.OpenSubKey(@"Software\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", true))
                     {
                         // If the FEATURE_BROWSER_EMULATION key does not exist, nothing is written
                         // and the default mode stays.
@@ -319,8 +319,8 @@ namespace SoundBox2014
                                         ((System.Timers.Timer)sender).Interval = 1000 / 20;
                                         // The elapsed milliseconds since the talk ended are passed
                                         // in, for example 12 500 for 12.5 s.
-                                        double sswt = (DateTime.UtcNow - _recentlyEndedStudentTalkTimer.Value).TotalMilliseconds;
-                                        _platformTimerWindow.SpecifyContent(TimerWindowContent.StudentCounsel, null, 0, (int)sswt);
+                                        double msSinceTalkEnded = (DateTime.UtcNow - _recentlyEndedStudentTalkTimer.Value).TotalMilliseconds;
+                                        _platformTimerWindow.SpecifyContent(TimerWindowContent.StudentCounsel, null, 0, (int)msSinceTalkEnded);
                                     }
                                 }
                             }
@@ -891,10 +891,10 @@ namespace SoundBox2014
             NewVerData ver = finder.GetLatestVersion();
             if (ver is not null)
             {
-                var found = new AppVersion(Assembly.GetEntryAssembly().GetName().Version.ToString());
+                var runningVersion = new AppVersion(Assembly.GetEntryAssembly().GetName().Version.ToString());
                 // The notice appears only when the published version is newer than the running
                 // entry assembly.
-                if (ver.Version.IsNewerThan(found))
+                if (ver.Version.IsNewerThan(runningVersion))
                 {
                     // The lookup runs off the UI thread, so the notice is built through the
                     // dispatcher.
@@ -921,7 +921,7 @@ namespace SoundBox2014
                             NavigateUri = new Uri(ver.DownloadUrl),
                             Foreground  = new SolidColorBrush(Colors.Black)
                         };
-                        downloadLink.RequestNavigate += h_RequestNavigate;
+                        downloadLink.RequestNavigate += DownloadLink_RequestNavigate;
                         tb.Inlines.Add(downloadLink);
                         tb.Inlines.Add(new System.Windows.Documents.Run(" new version"));
                     }));
@@ -929,7 +929,7 @@ namespace SoundBox2014
             }
         }
 
-        void h_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
+        void DownloadLink_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
         {
             // Hands the URI to the shell's default handler instead of navigating inside the app.
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });

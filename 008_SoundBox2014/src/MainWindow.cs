@@ -179,9 +179,9 @@ namespace SoundBox2014
             if (_lastSongFinished.HasValue)
             {
                 bool nothingPlayingInFront = (DateTime.UtcNow - _lastSongFinished.Value).TotalSeconds > 180;    //3 mins
-                bool songPlaying = _songPlayer != null && _songPlayer.PlayerStatus == PlayerStatus.PlayingBackground;
+                bool backgroundPlaying = _songPlayer != null && _songPlayer.PlayerStatus == PlayerStatus.PlayingBackground;
 
-                return nothingPlayingInFront || songPlaying;
+                return nothingPlayingInFront || backgroundPlaying;
             }
             
             return false;
@@ -280,9 +280,9 @@ namespace SoundBox2014
 
             // The version text is spaced one letter apart and drawn in white. The congregation
             // name and help hint after it use the default colour.
-            Run boldPart = new Run($"S o u n d B o x   {version}") 
+            Run versionPart = new Run($"S o u n d B o x   {version}") 
             { Foreground = new SolidColorBrush(Colors.White) };
-            TbTitle.Inlines.Add(boldPart);
+            TbTitle.Inlines.Add(versionPart);
             TbTitle.Inlines.Add(string.IsNullOrEmpty(_congName)
                 ? $"   ({Properties.Resources.F1_FOR_HELP})"
                 : $"   {_congName}   ({Properties.Resources.F1_FOR_HELP})");
@@ -507,7 +507,7 @@ namespace SoundBox2014
                 IsSundayAdaptive = true
             });
 
-            var camusTimer = new TalkTimer(
+            var coLastTalkTimer = new TalkTimer(
                 CoLastTalkBtn, CoLastTalkLbl, TTitleCoLastTalk,
                 new TimeSpan(0, 30, 00), false, false)
             {
@@ -517,9 +517,9 @@ namespace SoundBox2014
                 InternalTabName = tab4InternalName,
                 IsSundayAdaptive = true
             };
-            _talkTimers.Add(camusTimer);
+            _talkTimers.Add(coLastTalkTimer);
             // The circuit overseer's last talk timer is added to the collection but starts hidden.
-            camusTimer.Visibility = Visibility.Hidden;
+            coLastTalkTimer.Visibility = Visibility.Hidden;
 
             #endregion
 
@@ -705,10 +705,10 @@ namespace SoundBox2014
             {
                 try
                 {
-                    FMOD.Sound sndFirst = _soundSystem.CreateMp3FileSound(bellPath);
+                    FMOD.Sound bellSound = _soundSystem.CreateMp3FileSound(bellPath);
                     // The channel starts paused so the volume is set before any sound is heard,
                     // then it is unpaused.
-                    SoundChannel bellChannel = _soundSystem.PlaySound(sndFirst, true);
+                    SoundChannel bellChannel = _soundSystem.PlaySound(bellSound, true);
                     bellChannel.Volume = ApplicationOptions.Instance.Playback.TimerBellVolumeVal;
                     bellChannel.IsPaused = false;
                     playedBell = true;

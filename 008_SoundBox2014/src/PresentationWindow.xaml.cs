@@ -806,17 +806,17 @@ namespace SoundBox2014
             }
 
             // Remove the time from start to the lyric intro from the song length
-            var l = songLengthMs - introSecs * 1000;
-            // Worked example: a 200000 ms song with a 10 s intro gives l = 190000, so start =
+            var lyricsMs = songLengthMs - introSecs * 1000;
+            // Worked example: a 200000 ms song with a 10 s intro gives lyricsMs = 190000, so start =
             // 10000 + 7600 - 2000 + fudge*1000, which is 15600 ms with no fudge. The 2000 ms taken
             // off is the delay already spent before the lyrics were shown. A negative start is
             // clamped to 0.
-            var start = introSecs * 1000 + l / 25.0 - FADE_IN_LYRICS_DELAY_MS + fudgeSecs * 1000.0;
+            var start = introSecs * 1000 + lyricsMs / 25.0 - FADE_IN_LYRICS_DELAY_MS + fudgeSecs * 1000.0;
             if (start < 0) start = 0;
 
             // The scroll runs over the whole song after the intro, so the scroll speed depends on
             // the song length as well as the line count.
-            var dur = new Duration(TimeSpan.FromMilliseconds(l));
+            var dur = new Duration(TimeSpan.FromMilliseconds(lyricsMs));
 
             // Create this animation onto the RenderTransform property of the tbBlock TextBlock
             var tt = new TranslateTransform();

@@ -898,7 +898,7 @@ namespace SoundBox2014
                 {
                     // The lookup runs off the UI thread, so the notice is built through the
                     // dispatcher.
-                    Dispatcher.Invoke((Action)(() =>
+                    Dispatcher.Invoke(() =>
                     {
                         _newVerCtrl = new Border()
                         {
@@ -924,7 +924,7 @@ namespace SoundBox2014
                         downloadLink.RequestNavigate += DownloadLink_RequestNavigate;
                         tb.Inlines.Add(downloadLink);
                         tb.Inlines.Add(new System.Windows.Documents.Run(" new version"));
-                    }));
+                    });
                 }
             }
         }

@@ -560,11 +560,11 @@ namespace SoundBox2014
 
                 if (_songStopwatch == null)
                 {
-                    _songStopwatch = new SongStopWatch((long) e.ElapsedMs);
+                    _songStopwatch = new SongStopWatch(e.ElapsedMs);
                 }
                 else
                 {
-                    _songStopwatch.Restart((long) e.ElapsedMs);
+                    _songStopwatch.Restart(e.ElapsedMs);
                 }
 
                 _mediaPageController.NotifyOfSongStart(_songStopwatch);

@@ -264,7 +264,7 @@ namespace SoundBox2014
         /// This tick does several periodic jobs: the internet check, the homepage flash, the
         /// countdown, and what the platform timer window shows.
         /// </summary>
-        private void FTimeOfDayTimerElapsed(object sender, ElapsedEventArgs e)
+        private void TimeOfDayTimerElapsed(object sender, ElapsedEventArgs e)
         {
             try
             {

@@ -236,7 +236,7 @@ namespace SoundBox2014
             PreventHybernation();
 
             _timeOfDayTimer = new System.Timers.Timer(TIME_OF_DAY_INTERVAL_MS) { AutoReset = false };
-            _timeOfDayTimer.Elapsed += FTimeOfDayTimerElapsed;
+            _timeOfDayTimer.Elapsed += TimeOfDayTimerElapsed;
             _timeOfDayTimer.Start();
 
             _housekeepingTimer = new System.Timers.Timer(HOUSEKEEPING_INTERVAL_MS) { AutoReset = false };
